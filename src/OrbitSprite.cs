@@ -1,0 +1,76 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Builds a line of chain links along +x with a saw on the end, then spins the whole group around
+/// this transform.
+/// </summary>
+public class OrbitSprite : MonoBehaviour
+{
+    public Transform ParentTransform;
+
+    public GameObject ChainLink;
+    public GameObject Saw;
+
+    public int SizeOfRadius;
+
+    public float speed = 3f;
+    private float padding = 0.15f;
+
+    void Awake()
+    {
+
+        if (SizeOfRadius > 0)
+        {
+            float spriteHeight = ChainLink.GetComponent<SpriteRenderer>().bounds.size.y;
+
+            // SizeOfRadius counts pieces: SizeOfRadius - 1 links, then one saw. With a height of
+            // 0.5 and 3 pieces, the links sit at 0 and 0.65 and the saw at 1.36.
+            for (int i = 0; i < SizeOfRadius; i++)
+            {
+                if (i != (SizeOfRadius - 1))
+                {
+                    float yhoweverMuch = (spriteHeight + padding) * i;
+
+                    GameObject GO_one = Instantiate(ChainLink);
+                    GO_one.transform.parent = this.gameObject.transform;
+
+                    GO_one.transform.position = new Vector2(this.gameObject.transform.position.x + yhoweverMuch, this.gameObject.transform.position.y);
+                    MainGameManager.instance.AddEnemyToList(this.gameObject);
+                    this.gameObject.SetActive(false);
+
+                }
+                else
+                {
+                    float yhoweverMuch = (spriteHeight + padding * 1.2f) * i;
+
+                    GameObject GO_one = Instantiate(Saw);
+                    GO_one.transform.parent = this.gameObject.transform;
+
+                    GO_one.transform.position = new Vector2(this.gameObject.transform.position.x + yhoweverMuch, this.gameObject.transform.position.y);
+                }
+            }
+        }
+    }
+
+    void OnDisable()
+    {
+        transform.rotation = new Quaternion(0, 0, 0, 0);
+    }
+
+    void Update()
+    {
+        // This is checked because the fixed step would keep turning even when the time scale is 0.
+        if (!PauseManager.instance.gameIsPaused)
+        {
+            float deltaTime = Time.deltaTime;
+            // Fixed step, so with speed 3 it turns 0.054 degrees per frame whatever the frame
+            // rate.
+            if (deltaTime != 0.018f) { deltaTime = 0.018f; }
+            transform.Rotate(0f, 0f, deltaTime * speed);
+        }
+    }
+
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIDontDestroy : MonoBehaviour {
+    /// <summary>
+    /// Keeps this UI alive across scene loads.
+    /// </summary>
+    void Awake () {
+        DontDestroyOnLoad(gameObject);
+    }
+}
