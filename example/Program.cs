@@ -39,6 +39,21 @@ public static class Program
         }
         Host.Run(1f);
         Say("Loaded scene: " + Host.ActiveSceneName + "; music: " + sound.musicSource.clip?.name);
+
+        var player = UnityEngine.Object.FindObjectOfType<Player>();
+        Say("The player stands on the floor at " + player.transform.position + "; lives " + ReSpawnManager.instance.Lives);
+        Input.SetAxis("Horizontal", 1);
+        Say("Holding Right");
+        Host.RunUntil(() => ReSpawnManager.instance.currentCheckPoint != ReSpawnManager.instance.defultPosition, 10f);
+        Say("Checkpoint taken at " + ReSpawnManager.instance.currentCheckPoint);
+        Host.RunUntil(() => sound.effectsSource.Played.Any(c => c.name == "FanFare"), 10f);
+        Input.SetAxis("Horizontal", 0);
+        Say("Reached the end at " + player.transform.position + ": music stopped (" + !sound.musicSource.isPlaying + "), fanfare played");
+        Say("Level 2 unlocked: " + saved.levelsUnlocked + " level(s); saved: " + ES2.Exists("levelProgress") + " (" + ES2.Load<int>("levelProgress") + ")");
+        Host.RunUntil(() => Host.ActiveSceneName == "StartMenu", 8f);
+        Host.Run(0.5f);
+        Say("Back at " + Host.ActiveSceneName + "; unlocked level buttons: " + string.Join(", ",
+            Enumerable.Range(1, 6).Where(i => !GameObject.Find(i.ToString()).transform.Find("Lock").gameObject.activeSelf)));
         foreach (var error in Host.Errors) Say("Script error: " + error);
         return Host.Errors.Count == 0 ? 0 : 1;
     }

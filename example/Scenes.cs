@@ -39,6 +39,7 @@ public static class Scenes
         Host.RegisterScene("CutSceneManager", CutScene);
         foreach (var level in LevelNames) Host.RegisterScene(level, () => Level(level));
         Host.RegisterScene("Ending", Ending);
+        Host.RegisterScene("BossRush", () => LevelManagers("BossRush"));
         Resources.Register("BetterSoundManager", Host.Prefab("BetterSoundManager", SoundManager));
     }
 
@@ -167,8 +168,111 @@ public static class Scenes
         Make("EndScene", Vector3.zero).Add<LoadMainMenu>(l => l._image = fade);
     }
 
-    /// <summary>A level: its managers, pause controls and fade screen.</summary>
+    /// <summary>A level: the common parts, then a floor running right to a checkpoint, a music
+    /// trigger and the end of the level.</summary>
     public static void Level(string name)
+    {
+        var level = LevelBase(name, new Rect(-10, -2, 70, 14));
+        Ground("Floor", new Vector3(25, -0.5f, 0), 70, 1);
+        Make("CheckPoint", new Vector3(15, 1.5f, 0)).Add<BoxCollider2D>(b => { b.size = new Vector2(1, 3); b.isTrigger = true; })
+            .gameObject.AddComponent<Animator>().gameObject.Add<checkPoint>(c => c.ActivateFx = Clip("CheckPointFx"));
+        Make("MusicTrigger", new Vector3(25, 1.5f, 0)).Box(1, 6, true).gameObject
+            .Add<BetterMusicTrigger>(t => t.backgroundMusic = Clip("Level" + name + "Part2Music"));
+        Make("LevelEnd", new Vector3(40, 1.5f, 0)).Box(2, 6, true).gameObject
+            .Add<LevelComplete>(l => { l.fanFare = Clip("FanFare"); l.LevelName = name; l.FinalLevel = name == "6"; });
+    }
+
+    /// <summary>What every level holds: managers, the camera and its rooms, the room bounds, the HUD,
+    /// the ad and no-connection prompts, pause controls, and the player at its respawn point.
+    /// <paramref name="room"/> is the one camera room (x, y its lower left corner).</summary>
+    public static Player LevelBase(string name, Rect room)
+    {
+        LevelManagers(name);
+        var camera = Make("Main Camera", new Vector3(room.center.x, room.center.y, -10), null, "MainCamera");
+        camera.Add<Camera>(c => c.orthographicSize = 5.76f);
+        camera.AddComponent<ProCamera2D>();
+        camera.AddComponent<ProCamera2DShake>();
+        camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { ID = "Room0", Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
+        var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
+        Make("LevelBounds", Vector3.zero, null, "LevelBoarder").Box(1, 1, true).gameObject
+            .Add<CheckLevelBounds>(c => { c.proCamRoomBounds = roomBounds; c.roomSpawnBounds = roomBounds; });
+
+        var canvas = GameObject.Find("Canvas").transform;
+        UiImage("LifeBarFill", canvas, Color.red, "LifeBarFill");
+        UiImage("CurrentSubWeapon", canvas, Color.white);
+        UiText("AmmoCount", canvas, "0");
+        UiText("LivesText", canvas, "3");
+        Make("HitEffectSprite", Vector3.zero).Draw("HitEffect");
+        Make("HitSparks", Vector3.zero).AddComponent<ParticleSystem>();
+
+        var ads = UiImage("UnityAds", canvas, Color.black);
+        ads.enabled = false;
+        var unityAds = ads.gameObject.AddComponent<UnityAds>();
+        var noConnection = Make("NoConnectionFound", new Vector3(0, 2000, 0), canvas).AddComponent<NoConnectionFound>();
+        UiButton("OkButton", noConnection.transform, noConnection.OkButonPressed);
+        var extraLife = Make("ExtraLifeAd", new Vector3(0, 2000, 0), canvas).AddComponent<ExtraLifeAd>();
+        UiButton("YesButton", extraLife.transform, () =>
+        {
+            extraLife.YesWasPressed();
+            unityAds.WatchAdDuringGame();
+            extraLife.gameObject.SetActive(false);
+        });
+        UiButton("NoButton", extraLife.transform, () => { extraLife.NoWasPressed(); extraLife.gameObject.SetActive(false); });
+
+        var player = Make("Player", Vector3.zero, null, "Player");
+        player.layer = PlayerLayer;
+        player.Box(0.8f, 1.6f);
+        player.Add<Controller2D>(c => c.collisionMask = GroundMask);
+        player.Draw("Player", 1, 2);
+        player.AddComponent<Animator>();
+        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform).Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
+        Make("PlayerFirePoint", new Vector3(0.6f, 0.3f, 0), player.transform);
+        camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
+        return player.Add<Player>(p =>
+        {
+            p.AxeFX = Clip("AxeFx"); p.jumpFx = Clip("JumpFx"); p.landFx = Clip("LandFx"); p.attackFx = Clip("AttackFx");
+            p.hurtFx = Clip("HurtFx"); p.deadFx = Clip("DeadFx");
+            p.subWeaponList = SubWeapons();
+        });
+    }
+
+    static GameObject[] subWeapons;
+    /// <summary>The four thrown sub-weapons, in the order the player's list holds them: the axe, the
+    /// dagger, the saw and the fire shield.</summary>
+    static GameObject[] SubWeapons()
+    {
+        if (subWeapons != null && subWeapons[0] != null) return subWeapons;
+        var axe = Host.Prefab("AxeParent", go =>
+        {
+            go.Box(0.6f, 0.6f, true);
+            Make("AxeSprite", Vector3.zero, go.transform).Draw("Axe", 0.6f, 0.6f);
+            go.AddComponent<AxeMovment>();
+        });
+        var dagger = Host.Prefab("PlayerFireBall", go =>
+        {
+            go.Box(0.6f, 0.3f, true);
+            go.Draw("Dagger", 0.6f, 0.3f);
+            go.AddComponent<Animator>();
+            go.Add<PlayerFireBall>(f => { f.fireBallFx = Clip("FireBallFx"); f.ThrowPower = 12; });
+        });
+        var saw = Host.Prefab("PlayerSawParent", go =>
+        {
+            go.Box(0.5f, 0.5f, true);
+            Make("SawSprite", Vector3.zero, go.transform).Draw("Saw", 0.5f, 0.5f);
+            go.Add<PlayerSaw>(s => { s.sawFx = Clip("SawFx"); s.collisionMask = GroundMask; });
+        });
+        var shield = Host.Prefab("BoomerRang", go =>
+        {
+            go.Box(0.5f, 0.5f, true);
+            go.Draw("FireShield", 0.5f, 0.5f);
+            go.AddComponent<Animator>();
+            go.Add<BoomerRang>(b => b.fireFx = Clip("FireShieldFx"));
+        });
+        return subWeapons = new[] { axe, dagger, saw, shield };
+    }
+
+    /// <summary>A level's managers, pause controls and fade screen.</summary>
+    static void LevelManagers(string name)
     {
         Managers("Level" + name + "Music");
         Make("PauseManager", Vector3.zero).AddComponent<PauseManager>();

@@ -1046,11 +1046,8 @@ public class Player : MonoBehaviour
 
 	void PauseTheGame(){
 
+		// PauseManager.PauseTheGame also pauses and resumes the sounds.
 		PauseManager.instance.PauseTheGame ();
-
-
-		//this function pauses the sounds in the game
-		BetterSoundManager.instance.pauseMusicSound();
 
 		// The animator is toggled rather than set, so it stays in step with the pause only if
 		// every pause goes through this method.

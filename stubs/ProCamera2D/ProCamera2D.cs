@@ -1,5 +1,7 @@
 // Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D), written for this build: the camera
-// component's shared instance and its vertical-follow switch. The camera follows nothing here.
+// component's shared instance, its targets and its vertical-follow switch. After the frame's moves it
+// centres the camera on its targets: always on x, and on y while FollowVertical is set.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -9,10 +11,22 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public static ProCamera2D Instance;
 
         public bool FollowVertical = true;
+        public List<Transform> CameraTargets = new List<Transform>();
 
         void Awake()
         {
             Instance = this;
+        }
+
+        void LateUpdate()
+        {
+            if (CameraTargets.Count == 0)
+                return;
+            Vector3 sum = Vector3.zero;
+            foreach (Transform t in CameraTargets)
+                sum += t.position;
+            Vector3 center = sum / CameraTargets.Count;
+            transform.position = new Vector3(center.x, FollowVertical ? center.y : transform.position.y, transform.position.z);
         }
     }
 }

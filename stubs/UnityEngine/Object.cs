@@ -99,6 +99,8 @@ namespace UnityEngine
                 return p == null ? !isAsset : p.gameObject.activeInHierarchy;
             }
         }
+        // A prefab's children count as active for searches, as they do in Unity.
+        bool ActiveIgnoringAsset => !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.ActiveIgnoringAsset);
         public bool CompareTag(string t) => m_Tag == t;
         public UnityEngine.SceneManagement.Scene scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 
@@ -137,7 +139,7 @@ namespace UnityEngine
             (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
+            if (!includeInactive && !ActiveIgnoringAsset) return null;
             var c = GetComponent(type);
             if (c != null) return c;
             foreach (var child in transform.children)
@@ -155,7 +157,7 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !go.ActiveIgnoringAsset) return;
             list.AddRange(go.GetComponents<T>());
             foreach (var child in go.transform.children) Collect(child.gameObject, list, includeInactive);
         }
