@@ -6,7 +6,7 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10;
     public const int GroundMask = 1 << GroundLayer, PlayerMask = 1 << PlayerLayer;
