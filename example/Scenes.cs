@@ -225,7 +225,7 @@ public static partial class Scenes
         player.Add<Controller2D>(c => c.collisionMask = GroundMask);
         player.Draw("Player", 1, 2);
         player.AddComponent<Animator>();
-        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform).Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
+        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform, "AttackTrigger").Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         Make("PlayerFirePoint", new Vector3(0.6f, 0.3f, 0), player.transform);
         camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
         return player.Add<Player>(p =>
