@@ -9,7 +9,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     [Serializable]
     public class Room
     {
-        public string ID;
         // x and y are the room's centre, width and height its size (as ProCamera2D stores them).
         public Rect Dimensions;
         public bool Zoom;

@@ -158,6 +158,9 @@ namespace UnityEngine
         public static void Register(string name, Object asset) => registry[name] = asset;
         public static Object Load(string path) => registry.TryGetValue(path, out var o) ? o : null;
         public static T Load<T>(string path) where T : Object => Load(path) as T;
+        /// <summary>Every loaded object of the type, inactive ones included.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+            Host.Scene.SelectMany(g => g.components).OfType<T>().Where(c => c != null).ToArray();
     }
 
     public static class Debug
