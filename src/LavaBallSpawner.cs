@@ -153,9 +153,6 @@ public class LavaBallSpawner : MonoBehaviour
         {
             LavaBall lavaBall = enemyList[i];
 
-            // Unlike the timer, this moves the ball even when it is still active.
-            lavaBall.transform.position = new Vector3(transform.position.x + SpawnLocation.x, transform.position.y + SpawnLocation.y, 0);
-
             if (!firstObjectSpawned)
             {
                 firstObjectSpawned = true;
@@ -170,8 +167,10 @@ public class LavaBallSpawner : MonoBehaviour
             
             yield return new WaitForSeconds(delay);
 
+            // As in the timer, a ball still in flight is left where it is.
             if (!lavaBall.gameObject.activeInHierarchy)
             {
+                lavaBall.transform.position = new Vector3(transform.position.x + SpawnLocation.x, transform.position.y + SpawnLocation.y, 0);
                 lavaBall.gameObject.SetActive(true);
             }
             
