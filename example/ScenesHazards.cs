@@ -1,6 +1,5 @@
 // Hazards and platforms as the level scenes hold them, each built where a scene places it, with its
 // prefabs, and the scene's trigger events and animation clips that call into them.
-using System;
 using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using UnityEngine.Events;
