@@ -219,13 +219,16 @@ public static partial class Scenes
         });
         UiButton("NoButton", extraLife.transform, () => { extraLife.NoWasPressed(); extraLife.gameObject.SetActive(false); });
 
+        // The attack box wakes before the player hides it, so it finds the hit effects and hides them.
+        var attack = Make("AttackTrigger", new Vector3(0.9f, 0, 0));
+        attack.Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         var player = Make("Player", Vector3.zero, null, "Player");
+        attack.transform.SetParent(player.transform, false);
         player.layer = PlayerLayer;
         player.Box(0.8f, 1.6f);
         player.Add<Controller2D>(c => c.collisionMask = GroundMask);
         player.Draw("Player", 1, 2);
         player.AddComponent<Animator>();
-        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform).Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         Make("PlayerFirePoint", new Vector3(0.6f, 0.3f, 0), player.transform);
         camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
         return player.Add<Player>(p =>
