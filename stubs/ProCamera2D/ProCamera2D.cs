@@ -1,6 +1,7 @@
 // Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D), written for this build: the camera
 // component's shared instance, its targets and its vertical-follow switch. After the frame's moves it
-// centres the camera on its targets: always on x, and on y while FollowVertical is set.
+// centres the camera on its targets: always on x, and on y while FollowVertical is set; a running
+// shake's offset stays on top.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,7 +27,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             foreach (Transform t in CameraTargets)
                 sum += t.position;
             Vector3 center = sum / CameraTargets.Count;
-            transform.position = new Vector3(center.x, FollowVertical ? center.y : transform.position.y, transform.position.z);
+            Vector3 shake = ProCamera2DShake.OffsetOn(transform);
+            Vector3 rest = transform.position - shake;
+            transform.position = new Vector3(center.x, FollowVertical ? center.y : rest.y, rest.z) + shake;
         }
     }
 }

@@ -40,6 +40,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             StartCoroutine(ShakeRoutine());
         }
 
+        /// <summary>The offset the shakes have put on this transform (zero when they shake another).</summary>
+        internal static Vector3 OffsetOn(Transform t) => t == target ? shakenPosition - restPosition : Vector3.zero;
+
         IEnumerator ShakeRoutine()
         {
             int frame = 0;
