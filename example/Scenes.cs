@@ -193,6 +193,7 @@ public static partial class Scenes
         camera.AddComponent<ProCamera2D>();
         camera.AddComponent<ProCamera2DShake>();
         camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
+        CameraParts(camera);
         var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
         // Not tagged LevelBoarder: this trigger covers the whole room, and a projectile that meets a
         // LevelBoarder is taken away, so every thrown dagger or saw would go at once.

@@ -46,7 +46,6 @@ public static partial class Scenes
         Make("SideSpikes", new Vector3(22, 0.5f, 0)).AddComponent<SideSpikeParent>();
         Make("LeftSpikes", new Vector3(-20, 0.5f, 0)).AddComponent<SideSpikeParent>();
 
-        CameraParts(camera);
         return player;
     }
 
