@@ -149,14 +149,6 @@ public static partial class Scenes
         return wall.Add<SpikeWalls>(w => { w.Spike = spike; w.SmashFx = Clip("SmashFx"); w.PositionToMoveTo = new Vector3(0, -4, 0); w.WaitTime = 0.5f; w.MasterSpeed = 8; });
     }
 
-    public static SpikeHazzard DeadlySpike(Vector3 position)
-    {
-        var go = Make("SpikeHazzard", position);
-        go.Draw("Spikes", 1, 0.5f);
-        go.Box(1, 0.5f, true);
-        return go.AddComponent<SpikeHazzard>();
-    }
-
     /// <summary>A side spike under its parent, thrusting 2 units left.</summary>
     public static sideSpike SideSpike(Vector3 position)
     {

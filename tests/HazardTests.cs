@@ -147,7 +147,7 @@ public class HazardTests : GameTest
     [Fact]
     public void AVisibleSpikeTouchedByThePlayerSendsSpikeDeath()
     {
-        Room(() => Scenes.DeadlySpike(new Vector3(1, 0.25f, 0)));
+        Room(() => Scenes.Spikes(new Vector3(1, 0.25f, 0), 1));
         Assert.True(Host.RunUntil(() => ReSpawnManager.instance.Lives == 2, 1));
         Assert.Equal(1, Played("DeadFx"));
         NoScriptErrors();
