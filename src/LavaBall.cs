@@ -69,7 +69,7 @@ public class LavaBall : MonoBehaviour {
 
                velocity.y += gravity * newTime;
                velocity.x = transform.localScale.x * walkingSpeed;
-               transform.Translate(velocity * newTime);
+               transform.Translate(velocity * newTime, Space.World);
 
                 // A new coroutine starts on every frame the ball is hidden; any return to the
                 // screen cancels all of them.
