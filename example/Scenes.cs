@@ -194,7 +194,7 @@ public static partial class Scenes
         camera.AddComponent<ProCamera2DShake>();
         camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { ID = "Room0", Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
         var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
-        Make("LevelBounds", Vector3.zero, null, "LevelBoarder").Box(1, 1, true).gameObject
+        Make("LevelBounds", Vector3.zero).Box(1, 1, true).gameObject
             .Add<CheckLevelBounds>(c => { c.proCamRoomBounds = roomBounds; c.roomSpawnBounds = roomBounds; });
 
         var canvas = GameObject.Find("Canvas").transform;

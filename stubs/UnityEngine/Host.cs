@@ -38,7 +38,11 @@ namespace UnityEngine
         /// <summary>Starts from a fresh world: no objects, scenes, resources, input or logs; time at zero.</summary>
         public static void Reset()
         {
-            foreach (var go in Scene.ToArray()) go.destroyed = true;
+            foreach (var go in Scene.ToArray())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             Scene.Clear(); scenes.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             Errors.Clear(); Log.Clear();
             pendingScene = null; Loading = false; BuildingAsset = false; fixedAccumulator = 0;
