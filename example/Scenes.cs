@@ -223,7 +223,7 @@ public static partial class Scenes
         UiButton("NoButton", extraLife.transform, () => { extraLife.NoWasPressed(); extraLife.gameObject.SetActive(false); });
 
         // The attack box wakes before the player hides it, so it finds the hit effects and hides them.
-        var attack = Make("AttackTrigger", new Vector3(0.9f, 0, 0));
+        var attack = Make("AttackTrigger", new Vector3(0.9f, 0, 0), null, "AttackTrigger");
         attack.Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         var player = Make("Player", Vector3.zero, null, "Player");
         attack.transform.SetParent(player.transform, false);
