@@ -38,11 +38,14 @@ public class ClipEvent : MonoBehaviour
 
 public static partial class Scenes
 {
-    /// <summary>A room for hazards: the level's common parts and a floor (top at y 0) from x -10 to 30,
-    /// with a lava pit from x -1 to 3 under the respawn point when <paramref name="pit"/> is set.</summary>
+    /// <summary>A room for hazards (x -10..30, y -2..12): the level's common parts, the level's borders
+    /// along the room's edges, and a floor (top at y 0), with a lava pit from x -1 to 3 under the
+    /// respawn point when <paramref name="pit"/> is set.</summary>
     public static Player HazardRoom(bool pit = false)
     {
         var player = LevelBase("Hazards", new Rect(-10, -2, 40, 14));
+        foreach (var edge in new[] { new Rect(-11, 12, 42, 1), new Rect(-11, -3, 42, 1), new Rect(-11, -3, 1, 16), new Rect(30, -3, 1, 16) })
+            Make("LevelBoarder", edge.center, null, "LevelBoarder").Box(edge.width, edge.height, true);
         if (!pit) Ground("Floor", new Vector3(10, -0.5f, 0), 40, 1);
         else
         {
