@@ -18,14 +18,15 @@ public static partial class Scenes
     static bool BossRushOn => SavedGameData.instance != null && SavedGameData.instance.IsBossRush;
 
     /// <summary>A room 20 wide from x -4, floor at y 0, walls with inner faces at x -2 and 14, the life bar (tagged
-    /// BossLifeBarFill in a level, by the boss's own tag in boss rush) and the exit orb. In a level the orb is set
-    /// to stay up once its boss shows it (noBoss); in boss rush it hides itself at start until its boss shows it.
-    /// The player starts at (1, 5).</summary>
+    /// BossLifeBarFill in a level, by the boss's own tag in boss rush) and the exit orb. In a level the boss hides
+    /// the orb in its Awake, before the orb's Start, so the orb has noBoss set: else its first Start, once the boss
+    /// shows it, would hide it again. In boss rush the boss leaves it alone and the orb hides itself at Start until
+    /// Dr Aqula (whose field points at it) shows it. The player starts at (1, 5).</summary>
     static void BossRoom(string rushTag, Action<LevelFinishOrb> addBoss)
     {
         LevelBase("Boss", new Rect(-4, -2, 20, 14));
-        var camera = GameObject.Find("Main Camera");
-        if (camera.GetComponent<GGCameraShaker>() == null) camera.AddComponent<GGCameraShaker>();
+        // The camera shaker a killed enemy shakes; a second one would destroy its own object, so only one.
+        if (UnityEngine.Object.FindObjectOfType<GGCameraShaker>() == null) GameObject.Find("Main Camera").AddComponent<GGCameraShaker>();
         Ground("Floor", new Vector3(6, -0.5f, 0), 20, 1);
         Ground("LeftWall", new Vector3(-3, 5, 0), 2, 12);
         Ground("RightWall", new Vector3(15, 5, 0), 2, 12);
