@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (not Unity's code): the host's side of the engine, written for this build.
 // The example and the tests drive the game through it: they register scene builders, build prefabs,
 // load a scene and step frames of a given length. Each frame runs as Unity orders it: Start, FixedUpdate,
-// the physics step (trigger messages), Update, Invoke, coroutines, LateUpdate, visibility messages,
-// end-of-frame coroutines, then destroys and a pending scene load.
+// the physics step (trigger messages), Update, Invoke, coroutines, LateUpdate, destroys (before rendering,
+// as in Unity), visibility messages, end-of-frame coroutines, then a pending scene load.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -142,14 +142,14 @@ namespace UnityEngine
                 if (Ready(co)) Step(co);
             }
             foreach (var mb in Live()) if (mb.enabled && mb.started && mb.gameObject.activeInHierarchy) Call(mb, "LateUpdate", null, false);
+            foreach (var d in destroys.ToArray())
+                if (d.due <= Time.time) { destroys.Remove(d); DestroyNow(d.obj); }
             Renderer.UpdateVisibility();
             inEndOfFrame = true;
             foreach (var co in coroutines.ToArray())
                 if (!co.done && co.waitingOn is WaitForEndOfFrame && co.resumeFrame <= Time.frameCount) Step(co);
             inEndOfFrame = false;
             coroutines.RemoveAll(c => c.done);
-            foreach (var d in destroys.ToArray())
-                if (d.due <= Time.time) { destroys.Remove(d); DestroyNow(d.obj); }
             if (pendingScene != null)
             {
                 string name = pendingScene;

@@ -200,17 +200,19 @@ namespace UnityEngine
 
     /// <summary>Network reachability. Host setting <see cref="Address"/> names the address that is pinged
     /// instead of the one the code names (default this machine; empty means no network), so the address
-    /// written in the game is never contacted.</summary>
+    /// written in the game is never contacted. As with a real network, a reply is seen no sooner than the
+    /// frame after the ping was sent.</summary>
     public sealed class Ping
     {
         public static string Address = "127.0.0.1";
         volatile bool done;
         volatile int ms = -1;
+        static readonly List<System.Threading.Tasks.Task> sent = new List<System.Threading.Tasks.Task>();
         public Ping(string address)
         {
             string target = Address;
             if (string.IsNullOrEmpty(target)) return;
-            System.Threading.Tasks.Task.Run(async () =>
+            var task = System.Threading.Tasks.Task.Run(async () =>
             {
                 try
                 {
@@ -220,8 +222,10 @@ namespace UnityEngine
                 }
                 catch (Exception) { }
             });
+            lock (sent) { sent.RemoveAll(t => t.IsCompleted); sent.Add(task); }
         }
-        public bool isDone => done;
+        readonly int sentFrame = Time.frameCount;
+        public bool isDone => done && Time.frameCount > sentFrame;
         public int time => ms;
         public string ip => Address;
         /// <summary>Host: waits (real time) for the reply, so a test can step frames after it came.</summary>
@@ -230,6 +234,14 @@ namespace UnityEngine
             var until = DateTime.UtcNow.AddMilliseconds(milliseconds);
             while (!done && DateTime.UtcNow < until) System.Threading.Thread.Sleep(5);
             return done;
+        }
+        /// <summary>Host: waits (real time) until every ping sent so far has its reply or has failed, so
+        /// frames stepped after it see the outcome at once.</summary>
+        public static bool WaitForReplies(int milliseconds)
+        {
+            System.Threading.Tasks.Task[] all;
+            lock (sent) { all = sent.ToArray(); sent.Clear(); }
+            return System.Threading.Tasks.Task.WaitAll(all, milliseconds);
         }
     }
 
