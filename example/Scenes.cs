@@ -151,6 +151,7 @@ public static partial class Scenes
             t.track4 = Clip("Track4"); t.track5 = Clip("Track5"); t.track6 = Clip("Track6");
         });
         Make("Kraino", Vector3.zero, canvas).Add<UIKraino>(k => k.boomFx = Clip("Boom"));
+        MenuServices(canvas);
         menu.FadeScreen = UiImage("FadeScreen", canvas, Color.clear);
     }
 
