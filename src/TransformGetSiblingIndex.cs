@@ -16,7 +16,6 @@ public class TransformGetSiblingIndex : MonoBehaviour {
 	public void ChangeIndex(int change)
 	{
 		m_IndexNumber = change;
-		// Reorders the parent, not this object.
-		transform.parent.SetSiblingIndex(m_IndexNumber);
+		transform.SetSiblingIndex(m_IndexNumber);
 	}
 }
