@@ -39,7 +39,7 @@ public static partial class Scenes
         Host.RegisterScene("CutSceneManager", CutScene);
         foreach (var level in LevelNames) Host.RegisterScene(level, () => Level(level));
         Host.RegisterScene("Ending", Ending);
-        Host.RegisterScene("BossRush", () => LevelManagers("BossRush"));
+        Host.RegisterScene("BossRush", Bosses2.BossRush);
         Resources.Register("BetterSoundManager", Host.Prefab("BetterSoundManager", SoundManager));
     }
 

@@ -349,10 +349,8 @@ public class HandBoss : MonoBehaviour {
 
         anim.SetInteger("State", 2);
 
-        // The first path is always used when FaceAttackInt is 0. Otherwise the random pick
-        // chooses, and a pick of 0 at that point leaves the duration at 0 and no new path
-        // assigned.
-        if (FaceAttackInt == 0) {
+        // The bag pick chooses the path.
+        if (attackPhase == 0) {
             _splineMove.pathContainer = SWS.WaypointManager.Paths["F-First"];
             attackDuration = 6.4f;
             FaceAttackInt = 1;
