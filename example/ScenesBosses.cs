@@ -25,8 +25,6 @@ public static partial class Scenes
     static void BossRoom(string rushTag, Action<LevelFinishOrb> addBoss)
     {
         LevelBase("Boss", new Rect(-4, -2, 20, 14));
-        // The camera shaker a killed enemy shakes; a second one would destroy its own object, so only one.
-        if (UnityEngine.Object.FindObjectOfType<GGCameraShaker>() == null) GameObject.Find("Main Camera").AddComponent<GGCameraShaker>();
         Ground("Floor", new Vector3(6, -0.5f, 0), 20, 1);
         Ground("LeftWall", new Vector3(-3, 5, 0), 2, 12);
         Ground("RightWall", new Vector3(15, 5, 0), 2, 12);

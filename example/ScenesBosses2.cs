@@ -32,7 +32,6 @@ public static partial class Scenes
         static void Room(Action<LevelFinishOrb> boss)
         {
             LevelBase("Boss", FirstRoom);
-            GameObject.Find("Main Camera").AddComponent<GGCameraShaker>();
             Walls(0);
             LifeBar("BossLifeBar", "BossLifeBarFill");
             boss(Orb(new Vector3(3, 6, 0), true));
@@ -113,7 +112,6 @@ public static partial class Scenes
         {
             var player = LevelBase("BossRush", FirstRoom);
             var camera = GameObject.Find("Main Camera");
-            camera.AddComponent<GGCameraShaker>();
             var rooms = camera.GetComponent<ProCamera2DRooms>();
             for (int i = 1; i < 5; i++) rooms.Rooms.Add(new Room { Dimensions = new Rect(20 * i, 5, 20, 14), ZoomScale = 1 });
             Ground("Floor", new Vector3(40, -0.5f, 0), 100, 1);
