@@ -1,6 +1,5 @@
 // The level's flow around the player: deaths and lives, checkpoints, the music trigger, the level end.
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -71,7 +70,8 @@ public class LevelFlowTests : GameTest
     {
         Level("1");
         // The ad is ready once the ping has come back (real time).
-        Assert.True(Host.RunUntil(() => { Thread.Sleep(1); return Find<UnityAds>().AdisReadyToPlay; }, 5f, Frame));
+        Ping.WaitForReplies(5000);
+        Assert.True(Host.RunUntil(() => Find<UnityAds>().AdisReadyToPlay, 5f, Frame));
         Respawn.Lives = 1;
         Respawn.currentCheckPoint = Stone;
         var prompt = Find<ExtraLifeAd>();

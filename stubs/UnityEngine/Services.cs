@@ -228,13 +228,6 @@ namespace UnityEngine
         public bool isDone => done && Time.frameCount > sentFrame;
         public int time => ms;
         public string ip => Address;
-        /// <summary>Host: waits (real time) for the reply, so a test can step frames after it came.</summary>
-        public bool WaitForReply(int milliseconds)
-        {
-            var until = DateTime.UtcNow.AddMilliseconds(milliseconds);
-            while (!done && DateTime.UtcNow < until) System.Threading.Thread.Sleep(5);
-            return done;
-        }
         /// <summary>Host: waits (real time) until every ping sent so far has its reply or has failed, so
         /// frames stepped after it see the outcome at once.</summary>
         public static bool WaitForReplies(int milliseconds)
