@@ -192,9 +192,12 @@ public static partial class Scenes
         camera.Add<Camera>(c => c.orthographicSize = 5.76f);
         camera.AddComponent<ProCamera2D>();
         camera.AddComponent<ProCamera2DShake>();
+        camera.AddComponent<GGCameraShaker>();
         camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
         var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
-        Make("LevelBounds", Vector3.zero, null, "LevelBoarder").Box(1, 1, true).gameObject
+        // Not tagged LevelBoarder: this trigger covers the whole room, and a projectile that meets a
+        // LevelBoarder is taken away, so every thrown dagger or saw would go at once.
+        Make("LevelBounds", Vector3.zero).Box(1, 1, true).gameObject
             .Add<CheckLevelBounds>(c => { c.proCamRoomBounds = roomBounds; c.roomSpawnBounds = roomBounds; });
 
         var canvas = GameObject.Find("Canvas").transform;
@@ -225,7 +228,7 @@ public static partial class Scenes
         player.Add<Controller2D>(c => c.collisionMask = GroundMask);
         player.Draw("Player", 1, 2);
         player.AddComponent<Animator>();
-        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform).Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
+        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform, "AttackTrigger").Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         Make("PlayerFirePoint", new Vector3(0.6f, 0.3f, 0), player.transform);
         camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
         return player.Add<Player>(p =>
