@@ -71,7 +71,7 @@ public static partial class Scenes
 
     public static GameObject SkullArcher => Asset("SkullArcher", go => EnemyBody(go, 0.8f, 1.6f).Add<SkullArcher>(a =>
     {
-        a.XaxisSpeed = 1; a.FireDistance = 8; a.Bow = Clip("BowFx"); a.Projectile = Arrow;
+        a.XaxisSpeed = 1; a.FireDistance = 12; a.Bow = Clip("BowFx"); a.Projectile = Arrow;
     }));
 
     /// <summary>The arrow's sprite is a child, so it can turn along the arc while the box stays put.</summary>

@@ -64,4 +64,85 @@ public class EnemyTests : GameTest
 
         NoScriptErrors();
     }
+
+    [Fact]
+    public void ASpawnerSendsItsZombiesOutOneByOneWhileThePlayerStandsInItAndBringsAKilledOneBack()
+    {
+        var spawner = Level(g => g.Spawner(Scenes.Zombie, 2, new Vector3(5, 0.8f, 0), new Vector2(24, 12), s => s.spawnDelay = 1));
+        var zombies = spawner.GetComponentsInChildren<EnemyHealthManager>(true);
+        Assert.Equal(2, zombies.Length);
+        Assert.False(spawner.gameObject.activeSelf);
+        Assert.Equal(new[] { spawner.gameObject }, MainGameManager.instance.AllEnemies);
+
+        Assert.True(Host.RunUntil(() => zombies[0].gameObject.activeSelf, 0.1f));
+        Assert.False(zombies[1].gameObject.activeSelf);
+        Assert.Equal(new Vector3(5, 0.8f, 1), zombies[0].transform.position);
+        Assert.True(Host.RunUntil(() => zombies[1].gameObject.activeSelf, 1.1f));
+
+        Assert.True(Host.RunUntil(() => Gap(zombies[0].gameObject) < 1.9f, 3));
+        Swing();
+        Host.Run(0.3f);
+        Swing();
+        Assert.True(zombies[0].WasKilled);
+        float killed = Time.time;
+        Assert.True(Host.RunUntil(() => !zombies[0].gameObject.activeSelf, 2));
+        Assert.True(Host.RunUntil(() => zombies[0].gameObject.activeSelf, 6));
+        Assert.InRange(Time.time - killed, 3, 5);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void AZombieRisesThenWalksAtThePlayerAndSinksAtAWallOrALedge()
+    {
+        var (walker, atWall, atLedge) = Level(g => (g.Place(Scenes.Zombie, 6, 0.8f), g.Place(Scenes.Zombie, -4, 0.8f), g.Place(Scenes.Zombie, 10.5f, 3.8f)));
+        Host.Step();
+        Assert.Equal(1, State(walker));
+        Host.Run(0.4f);
+        Assert.Equal(6, walker.transform.position.x);
+        Host.Run(0.2f);
+        Assert.Equal(0, State(walker));
+        Assert.True(walker.transform.position.x < 6);
+        foreach (var zombie in new[] { atWall, atLedge })
+        {
+            Assert.True(Host.RunUntil(() => State(zombie) == 2, 2));
+            Assert.True(zombie.transform.position.x > (zombie == atWall ? -5.2f : 8.3f));
+        }
+        Assert.Equal(3.8f, atLedge.transform.position.y, 0.01f);
+        Assert.True(Host.RunUntil(() => !atWall.activeSelf && !atLedge.activeSelf, 1));
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 3));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void ASkullArcherLobsArrowsThatBreakOnTheSwordHurtThePlayerOrLeaveOffScreen()
+    {
+        Level(g => g.Place(Scenes.SkullArcher, 8.5f, 0.8f));
+        Arrow arrow = null;
+        Assert.True(Host.RunUntil(() => (arrow = Find<Arrow>()) != null, 2));
+        // The arrow is aimed where the player stands; he steps back, turns and meets it with the sword.
+        Input.SetAxis("Horizontal", -1);
+        Host.Run(0.2f);
+        Input.SetAxis("Horizontal", 1);
+        Host.Step();
+        Input.SetAxis("Horizontal", 0);
+        float top = 0;
+        Assert.True(Host.RunUntil(() => (top = Math.Max(top, arrow.transform.position.y)) > 0 && arrow.transform.position.x < 2, 2));
+        Assert.True(top > 6);
+        Swing();
+        Assert.True(Host.RunUntil(() => !arrow.gameObject.activeSelf, 0.5f));
+        Assert.True(Played("ArrowImpactFx"));
+        Assert.Equal(100, Player.hitPoints);
+
+        // The next arrow finds him; the one after falls where he stood as he runs off, and leaves unseen.
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 3));
+        arrow = Find<Arrow>();
+        Assert.True(Host.RunUntil(() => !arrow.gameObject.activeSelf, 0.4f));
+        Assert.True(Host.RunUntil(() => (arrow = Find<Arrow>()) != null, 3));
+        Host.Step();
+        Input.SetAxis("Horizontal", -1);
+        Assert.True(Host.RunUntil(() => !arrow.gameObject.activeSelf, 3));
+        Assert.True(arrow.transform.position.y < -5);
+        Assert.Equal(80, Player.hitPoints);
+        NoScriptErrors();
+    }
 }
