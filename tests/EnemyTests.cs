@@ -145,4 +145,45 @@ public class EnemyTests : GameTest
         Assert.Equal(80, Player.hitPoints);
         NoScriptErrors();
     }
+
+    [Fact]
+    public void ASpikeKnightCarriesItsAxeTurnsAtALedgeAndKeepsOffThePlayerUntilHeTurnsAway()
+    {
+        var (knight, patrol) = Level(g => (g.Place(Scenes.SpikeKnight, 6, 0.8f), g.Place(Scenes.SpikeKnight, 10, 3.8f)));
+        Host.Step();
+        Host.Step();
+        var axe = GameObject.Find("KnightAxe(Clone)");
+        Assert.Equal(knight.transform.position.x, axe.transform.position.x, 0.05f);
+
+        Assert.True(Host.RunUntil(() => patrol.transform.localScale.x == -1, 2));
+        Assert.True(patrol.transform.position.x > 8.3f);
+        Assert.Equal(3.8f, patrol.transform.position.y, 0.01f);
+
+        // In sight of a player facing him, the knight backs off as fast as he comes on.
+        Assert.True(Host.RunUntil(() => knight.transform.position.x < 4.4f, 3));
+        Host.Run(1);
+        Assert.InRange(knight.transform.position.x, 4.3f, 4.5f);
+        Assert.Equal(100, Player.hitPoints);
+        Input.SetAxis("Horizontal", -1);
+        Host.Step();
+        Input.SetAxis("Horizontal", 0);
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 2));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void AHunchBackSeenForHalfASecondHopsAtThePlayerOnEachLanding()
+    {
+        var hunchBack = Level(g => g.Place(Scenes.HunchBack, 7, 0.6f));
+        Host.Run(0.45f);
+        Assert.Equal(new Vector3(7, 0.6f, 0), hunchBack.transform.position);
+        Assert.True(Host.RunUntil(() => hunchBack.transform.position.y > 2, 0.5f));
+        Assert.Equal(2, hunchBack.transform.localScale.x);
+        Assert.True(Host.RunUntil(() => hunchBack.transform.position.y < 0.61f, 2));
+        float landed = hunchBack.transform.position.x;
+        Assert.True(landed < 7);
+        Assert.True(Host.RunUntil(() => hunchBack.transform.position.y > 2, 1));
+        Assert.True(hunchBack.transform.position.x < landed);
+        NoScriptErrors();
+    }
 }
