@@ -186,4 +186,32 @@ public class EnemyTests : GameTest
         Assert.True(hunchBack.transform.position.x < landed);
         NoScriptErrors();
     }
+
+    [Fact]
+    public void SlimesShadowsAndBibBobsTurnAtWallsAndLedgesAndABibBobChargesThePlayerItSees()
+    {
+        var placed = Level(g => new[]
+        {
+            g.Place(Scenes.GreenSkullSlime, 10, 3.3f), g.Place(Scenes.GreenSkullSlime, -5, 0.3f),
+            g.Place(Scenes.LittleShadow, -8, 0.5f), g.Place(Scenes.BibBob, 8, 0.4f), g.Place(Scenes.BibBob, 3, 0.4f, -1),
+        });
+        var (onLedge, atWall, shadow, bibBob, lookingAway) = (placed[0], placed[1], placed[2], placed[3], placed[4]);
+        Assert.True(Host.RunUntil(() => State(bibBob) == 1, 1));
+        float x = bibBob.transform.position.x, away = lookingAway.transform.position.x;
+        Host.Run(0.25f);
+        Assert.Equal(x - 1.35f, bibBob.transform.position.x, 0.01f);
+        Assert.Equal(away + 0.27f, lookingAway.transform.position.x, 0.01f);
+        Assert.Equal(0, State(lookingAway));
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 1));
+
+        Assert.True(Host.RunUntil(() => onLedge.transform.localScale.x == -1 && atWall.transform.localScale.x == -1, 2));
+        Assert.True(onLedge.transform.position.x > 8.3f && atWall.transform.position.x > -5.2f);
+        Assert.Equal(3.3f, onLedge.transform.position.y, 0.01f);
+        Host.Run(1);
+        Assert.True(atWall.transform.position.x > -4.5f);
+
+        Assert.True(Host.RunUntil(() => shadow.transform.localScale.x == -1, 3));
+        Assert.True(shadow.transform.position.x < -6.5f);
+        NoScriptErrors();
+    }
 }
