@@ -214,4 +214,31 @@ public class EnemyTests : GameTest
         Assert.True(shadow.transform.position.x < -6.5f);
         NoScriptErrors();
     }
+
+    static EnemyBone Bone(float facing) => UnityEngine.Object.FindObjectsOfType<EnemyBone>().FirstOrDefault(b => b.transform.localScale.x == facing);
+
+    [Fact]
+    public void BoneThrowersInRangeThrowBonesThatArcForwardHurtThePlayerOrFallOffScreen()
+    {
+        var (tosser, thrower) = Level(g => (g.Place(Scenes.BoneTosser, -3.8f, 0.8f, -1), g.Place(Scenes.BoneThrower, 7, 0.8f)));
+        EnemyBone tossed = null, thrown = null;
+        Assert.True(Host.RunUntil(() => (tossed = Bone(-1)) != null, 0.2f));
+        Assert.True(Host.RunUntil(() => (thrown = Bone(1)) != null, 0.5f));
+        float thrownAt = Time.time, from = thrower.transform.position.x;
+        Assert.Equal(1, State(thrower));
+        Host.Run(0.3f);
+        Assert.Equal(from, thrower.transform.position.x);
+
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 1));
+        Assert.InRange(tossed.transform.position.x, 0, 1.5f);
+        Assert.True(Played("BoneImpactFx"));
+        Assert.True(Host.RunUntil(() => !tossed.gameObject.activeSelf, 0.4f));
+
+        Assert.True(thrown.transform.position.x < from - 2);
+        Assert.True(Host.RunUntil(() => !thrown.gameObject.activeSelf, 2));
+        Assert.True(thrown.transform.position.y < -5);
+        Assert.True(Host.RunUntil(() => Bone(1) != null, 3));
+        Assert.InRange(Time.time - thrownAt, 2.5f, 2.7f);
+        NoScriptErrors();
+    }
 }
