@@ -241,4 +241,26 @@ public class EnemyTests : GameTest
         Assert.InRange(Time.time - thrownAt, 2.5f, 2.7f);
         NoScriptErrors();
     }
+
+    [Fact]
+    public void AWallCrawlerCrawlsRoundARockAndItsBodyDyingTakesItDown()
+    {
+        var crawler = Level(g =>
+        {
+            Scenes.Ground("Rock", new Vector3(2.9f, 1.85f, 0), 1, 0.5f);
+            return g.Place(Scenes.WallCrawler, 3.2f, 2.4f);
+        });
+        var body = crawler.GetComponentInChildren<EnemyHealthManager>(true);
+        var sides = new System.Collections.Generic.HashSet<float>();
+        Assert.True(Host.RunUntil(() => sides.Add(Mathf.Round(crawler.transform.eulerAngles.z)) && sides.Count == 4, 3));
+        Assert.InRange(crawler.transform.position.x, 2, 3.8f);
+        Assert.InRange(crawler.transform.position.y, 1.2f, 2.5f);
+
+        Assert.True(Host.RunUntil(() => Mathf.Round(crawler.transform.eulerAngles.z) == 90, 3));
+        Swing();
+        Assert.True(Host.RunUntil(() => body.WasKilled, 0.25f));
+        Assert.True(Host.RunUntil(() => !crawler.activeSelf, 2));
+        Assert.False(body.gameObject.activeSelf);
+        NoScriptErrors();
+    }
 }
