@@ -263,4 +263,31 @@ public class EnemyTests : GameTest
         Assert.False(body.gameObject.activeSelf);
         NoScriptErrors();
     }
+
+    [Fact]
+    public void AFishManLeapsThroughTheFloorShootsFireballsAndDropsOutAfterSixSeconds()
+    {
+        var spawner = Level(g => g.Spawner(Scenes.FishMan, 1, new Vector3(6, -1.6f, 0), new Vector2(24, 12)));
+        var fish = spawner.GetComponentInChildren<FishMan>(true).gameObject;
+        Assert.True(Host.RunUntil(() => fish.activeSelf, 0.2f));
+        float came = Time.time, top = 0;
+        Assert.Equal(-1.6f, fish.transform.position.y, 0.2f);
+        Assert.True(Host.RunUntil(() => (top = Math.Max(top, fish.transform.position.y)) > 0 && fish.GetComponent<Controller2D>().collisions.below, 2));
+        Assert.True(top > 3);
+        Assert.Equal(0.8f, fish.transform.position.y, 0.01f);
+
+        EnemyFireBall ball = null;
+        Assert.True(Host.RunUntil(() => (ball = Find<EnemyFireBall>()) != null, 0.5f));
+        Assert.True(Host.RunUntil(() => Gap(ball.gameObject) < 1.9f, 1));
+        Swing();
+        Assert.True(Host.RunUntil(() => !ball.gameObject.activeSelf, 0.4f));
+        Assert.Equal(100, Player.hitPoints);
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 3));
+        Assert.True(Gap(fish) > 1.5f);
+
+        Assert.True(Host.RunUntil(() => !fish.activeSelf, 7));
+        Assert.InRange(Time.time - came, 6, 8);
+        Assert.True(Host.RunUntil(() => fish.activeSelf, 3));
+        NoScriptErrors();
+    }
 }
