@@ -16,9 +16,9 @@ public static partial class Scenes
     }
 
     /// <summary>A level's common parts and level 1's room and floor (top at y 0), with more ground for
-    /// enemies to meet: a wall left of the player's start (x -6.5 to -5.5), a floating ledge right of it (x 8 to 12, top 3)
-    /// and ground running on past the room's right edge (x 60). <paramref name="place"/> puts the enemies
-    /// into the "Enemies" group, tagged enemy as BibBob's Start expects of the group it lies in.</summary>
+    /// enemies to meet: a wall left of the player's start (x -6.5 to -5.5), a floating ledge right of it
+    /// (x 8 to 12, top 3) and ground running on past the room's right edge (x 60). <paramref name="place"/>
+    /// puts the enemies into the "Enemies" group, tagged enemy as BibBob's Start expects of its group.</summary>
     public static void EnemyLevel(string name, Action<Transform> place)
     {
         LevelBase(name, new Rect(-10, -2, 70, 14));
@@ -29,8 +29,8 @@ public static partial class Scenes
         place(Make("Enemies", Vector3.zero, null, "enemy").transform);
     }
 
-    /// <summary>A copy of the prefab in the group at (x, y), facing by the sign of <paramref name="facing"/>
-    /// (the enemies read +x scale as facing left).</summary>
+    /// <summary>A copy of the prefab in the group at (x, y), its x scale signed by <paramref name="facing"/>
+    /// (most enemies walk left at +x scale).</summary>
     public static GameObject Place(this Transform group, GameObject prefab, float x, float y, float facing = 1)
     {
         var go = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity, group);
@@ -52,7 +52,9 @@ public static partial class Scenes
 
     /// <summary>What an enemy's body carries: the tag the player's attacks look for, a trigger box, a
     /// sprite, an animator, the raycast mover when it walks, EnemyClass and EnemyHealthManager, and a
-    /// child tagged Enemy that the level bounds turn back.</summary>
+    /// child tagged Enemy that the level bounds turn back. EnemyClass comes before the enemy's own script,
+    /// so its SetActive(true) on enable goes first and the script's OnEnable (a zombie's rise) has the
+    /// last word.</summary>
     static GameObject EnemyBody(GameObject go, float width, float height, bool walks = true)
     {
         go.tag = "enemy";
@@ -124,8 +126,9 @@ public static partial class Scenes
         go.Add<EnemyBone>(b => { b.impactFx = Clip("BoneImpactFx"); b.ThrowPower = 20; b.moveSpeed = 6; });
     });
 
-    /// <summary>The crawler turns its whole object round the terrain; the body it carries takes the
-    /// hits and, dying, takes its EnemyParent down with it.</summary>
+    /// <summary>The crawler turns its whole object round the terrain and registers it to wait for its room.
+    /// The body it carries takes the hits and, dying, takes its EnemyParent down with it; the body's
+    /// EnemyClass, a weapon's so it registers nothing more, hurts by touch and leaves the body in place.</summary>
     public static GameObject WallCrawler => Asset("WallCrawler", go =>
     {
         go.AddComponent<EnemyParent>();

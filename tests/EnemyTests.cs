@@ -1,6 +1,7 @@
 // The ground enemies in a level room with the player (who starts at x 1 and lands on the floor, top y 0):
 // each does what its code says and dies to the player's sword.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,7 @@ public class EnemyTests : GameTest
         Assert.Equal(5, health.CurrentenemyHealth);
         Assert.Equal(1, slime.GetComponent<SpriteRenderer>().material.GetFloat("_FlashAmount"));
         Assert.True(Played("EnemyHurtFx"));
+        // A second hit in the same frame falls in the hurt cool-down and does not count.
         slime.SendMessage("Damage", 20f);
         Assert.Equal(5, health.CurrentenemyHealth);
 
@@ -220,7 +222,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void BoneThrowersInRangeThrowBonesThatArcForwardHurtThePlayerOrFallOffScreen()
     {
-        var (tosser, thrower) = Level(g => (g.Place(Scenes.BoneTosser, -3.8f, 0.8f, -1), g.Place(Scenes.BoneThrower, 7, 0.8f)));
+        var (_, thrower) = Level(g => (g.Place(Scenes.BoneTosser, -3.8f, 0.8f, -1), g.Place(Scenes.BoneThrower, 7, 0.8f)));
         EnemyBone tossed = null, thrown = null;
         Assert.True(Host.RunUntil(() => (tossed = Bone(-1)) != null, 0.2f));
         Assert.True(Host.RunUntil(() => (thrown = Bone(1)) != null, 0.5f));
@@ -251,7 +253,7 @@ public class EnemyTests : GameTest
             return g.Place(Scenes.WallCrawler, 3.2f, 2.4f);
         });
         var body = crawler.GetComponentInChildren<EnemyHealthManager>(true);
-        var sides = new System.Collections.Generic.HashSet<float>();
+        var sides = new HashSet<float>();
         Assert.True(Host.RunUntil(() => sides.Add(Mathf.Round(crawler.transform.eulerAngles.z)) && sides.Count == 4, 3));
         Assert.InRange(crawler.transform.position.x, 2, 3.8f);
         Assert.InRange(crawler.transform.position.y, 1.2f, 2.5f);
