@@ -151,6 +151,7 @@ public static partial class Scenes
             t.track4 = Clip("Track4"); t.track5 = Clip("Track5"); t.track6 = Clip("Track6");
         });
         Make("Kraino", Vector3.zero, canvas).Add<UIKraino>(k => k.boomFx = Clip("Boom"));
+        MenuServices(canvas);
         menu.FadeScreen = UiImage("FadeScreen", canvas, Color.clear);
     }
 
@@ -192,8 +193,8 @@ public static partial class Scenes
         camera.Add<Camera>(c => c.orthographicSize = 5.76f);
         camera.AddComponent<ProCamera2D>();
         camera.AddComponent<ProCamera2DShake>();
-        camera.AddComponent<GGCameraShaker>();
         camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
+        CameraParts(camera);
         var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
         // Not tagged LevelBoarder: this trigger covers the whole room, and a projectile that meets a
         // LevelBoarder is taken away, so every thrown dagger or saw would go at once.
@@ -222,13 +223,16 @@ public static partial class Scenes
         });
         UiButton("NoButton", extraLife.transform, () => { extraLife.NoWasPressed(); extraLife.gameObject.SetActive(false); });
 
+        // The attack box wakes before the player hides it, so it finds the hit effects and hides them.
+        var attack = Make("AttackTrigger", new Vector3(0.9f, 0, 0), null, "AttackTrigger");
+        attack.Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         var player = Make("Player", Vector3.zero, null, "Player");
+        attack.transform.SetParent(player.transform, false);
         player.layer = PlayerLayer;
         player.Box(0.8f, 1.6f);
         player.Add<Controller2D>(c => c.collisionMask = GroundMask);
         player.Draw("Player", 1, 2);
         player.AddComponent<Animator>();
-        Make("AttackTrigger", new Vector3(0.9f, 0, 0), player.transform, "AttackTrigger").Box(1.2f, 1.4f, true).gameObject.AddComponent<AttackTrigger>();
         Make("PlayerFirePoint", new Vector3(0.6f, 0.3f, 0), player.transform);
         camera.GetComponent<ProCamera2D>().CameraTargets.Add(player.transform);
         return player.Add<Player>(p =>
