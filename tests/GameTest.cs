@@ -1,5 +1,6 @@
 // Shared set-up for the tests: a fresh world with the example's scenes, saved data in a temporary folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,4 +43,13 @@ public abstract class GameTest : IDisposable
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     protected static void NoScriptErrors() => Assert.Empty(Host.Errors);
+}
+
+/// <summary>A probe in the scene: records the Damage and Activate messages an attack or a weapon sends it.</summary>
+public class Struck : MonoBehaviour
+{
+    public readonly List<float> Hits = new List<float>();
+    public int activated;
+    void Damage(float amount) => Hits.Add(amount);
+    void Activate() => activated++;
 }

@@ -4,15 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A probe in the scene: records the messages an attack sends it.</summary>
-public class Struck : MonoBehaviour
-{
-    public float damage;
-    public int activated;
-    void Damage(float dmg) => damage += dmg;
-    void Activate() => activated++;
-}
-
 public class PlayerTests : GameTest
 {
     const float Frame = 0.02f;   // longer than the player's 0.018 s floor, so speeds read per second
@@ -109,8 +100,8 @@ public class PlayerTests : GameTest
         Input.SetKey(KeyCode.M, false);
         Host.Step(Frame);
         Assert.True(box.gameObject.activeSelf);
-        Assert.Equal(20f, enemy.damage);
-        Assert.Equal(0f, other.damage);
+        Assert.Equal(20f, enemy.Hits.Sum());
+        Assert.Equal(0f, other.Hits.Sum());
         Assert.True(box.HitEffectSprite.activeSelf);
         Assert.Equal(enemy.transform.position.y + 0.5f, box.HitEffectSprite.transform.position.y, 3);
         Assert.True(box.HitEffectParticle.isPlaying);
@@ -118,7 +109,7 @@ public class PlayerTests : GameTest
         Host.Run(0.25f, Frame);
         Assert.False(box.gameObject.activeSelf);
         Assert.False(box.HitEffectSprite.activeSelf);
-        Assert.Equal(20f, enemy.damage);
+        Assert.Equal(20f, enemy.Hits.Sum());
 
         var powerUp = Target("PowerUp", enemy.transform.position);
         Object.Destroy(enemy.gameObject);
@@ -133,7 +124,7 @@ public class PlayerTests : GameTest
         enemy = Target("enemy", powerUp.transform.position);
         Scenes.Make("Slash", powerUp.transform.position).Box(1, 1, true).gameObject.AddComponent<PlayerSlash>();
         Host.Step(Frame);
-        Assert.Equal(20f, enemy.damage);
+        Assert.Equal(20f, enemy.Hits.Sum());
         Assert.Equal(2, powerUp.activated);
         NoScriptErrors();
     }

@@ -9,13 +9,6 @@ using Xunit;
 
 public class SubWeaponTests : GameTest
 {
-    /// <summary>An enemy as the weapons meet it: tagged "enemy", with a box; records the Damage it is sent.</summary>
-    public class Foe : MonoBehaviour
-    {
-        public readonly List<float> Hits = new List<float>();
-        void Damage(float amount) => Hits.Add(amount);
-    }
-
     static Player Room(Action place = null)
     {
         Host.RegisterScene("Room", () =>
@@ -30,11 +23,11 @@ public class SubWeaponTests : GameTest
         return Find<Player>();
     }
 
-    static Foe Enemy(float x, float y = 0.8f, float height = 1.6f)
+    static Struck Enemy(float x, float y = 0.8f, float height = 1.6f)
     {
         var go = Scenes.Make("Enemy", new Vector3(x, y, 0), null, "enemy");
         go.Box(0.8f, height);
-        return go.AddComponent<Foe>();
+        return go.AddComponent<Struck>();
     }
 
     static void Tap(string button) { Input.SetButton(button, true); Host.Step(); Input.SetButton(button, false); }
@@ -189,7 +182,7 @@ public class SubWeaponTests : GameTest
     [Fact]
     public void AxeArcsUpAndForwardHittingEveryEnemyItPassesThenLeavesOffScreen()
     {
-        Foe high = null, low = null;
+        Struck high = null, low = null;
         var player = Room(() => { high = Enemy(4.6f, 8.6f); low = Enemy(8.4f); });
         player.ChangeSubWeapon(0);
         player.ChangeSubWeapon(4);
@@ -205,7 +198,7 @@ public class SubWeaponTests : GameTest
     [Fact]
     public void DaggerFliesStraightAndHitsOnlyTheFirstEnemy()
     {
-        Foe first = null, second = null;
+        Struck first = null, second = null;
         var player = Room(() => { first = Enemy(4); second = Enemy(5); });
         player.ChangeSubWeapon(1);
         player.ChangeSubWeapon(4);
@@ -223,7 +216,7 @@ public class SubWeaponTests : GameTest
     [Fact]
     public void FireShieldCirclesThePlayerFliesOffOnTheNextThrowAndEnds()
     {
-        Foe pillar = null;
+        Struck pillar = null;
         var player = Room(() => pillar = Enemy(6, 0.8f, 4f));
         player.ChangeSubWeapon(2);
         player.ChangeSubWeapon(5);
@@ -264,7 +257,7 @@ public class SubWeaponTests : GameTest
     [Fact]
     public void SawRunsAlongTheFloorAndUpTheWallAndIsGoneAfterFiveSeconds()
     {
-        Foe foe = null;
+        Struck foe = null;
         var player = Room(() => foe = Enemy(5));
         player.ChangeSubWeapon(3);
         player.ChangeSubWeapon(4);
