@@ -173,7 +173,7 @@ public static partial class Scenes
                 k._levelFinisheOrb = orb;
                 k.HeadStartingPosition = headPoint;
                 k._shockWave = wave.AddComponent<ShockWave>();
-                k.LavaBall = Prefab("LavaBall", 0.6f, go => { go.AddComponent<LavaBall>(); go.AddComponent<EnemyClass>(); });
+                k.LavaBall = Prefab("LavaBall", 0.6f, go => { go.Add<LavaBall>(b => b.RotateSpeed = 600); go.AddComponent<EnemyClass>(); });
                 k.XaxisSpeed = 2;
             });
         }
