@@ -72,7 +72,7 @@ public class FishMan : MonoBehaviour {
         FacePlayer();
         anim.SetInteger("State", 2);
         yield return new WaitForSeconds(.2f);
-        PoolManager.instance.ReuseObject(Projectile, transform.position, transform.rotation, 1f);
+        PoolManager.instance.ReuseObject(Projectile, transform.position, transform.rotation, transform.localScale.x);
         yield return new WaitForSeconds(.5f);
         anim.SetInteger("State", 0);
         didAttack = false;

@@ -176,9 +176,9 @@ public class LevelMenu : MonoBehaviour
 
     void SetUnlockedLevels()
     {
-        // Buttons unlock in array order, so levelsUnlocked must not exceed LevelButtons.Length.
-        // Each button needs a child named "Lock".
-        for (int i = 0;i < SavedGameData.instance.levelsUnlocked; i++)
+        // Buttons unlock in array order; progress past the last button (7 once level 6 is done)
+        // opens them all. Each button needs a child named "Lock".
+        for (int i = 0;i < Mathf.Min(SavedGameData.instance.levelsUnlocked, LevelButtons.Length); i++)
         {
             LevelButtons[i].transform.Find("Lock").gameObject.SetActive(false);
         }

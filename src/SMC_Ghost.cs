@@ -105,6 +105,7 @@ public class SMC_Ghost : MonoBehaviour
                     if (distance > 12)
                     {
                         gameObject.SetActive(false);
+                        return;
                     }
 
                 }

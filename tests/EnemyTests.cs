@@ -292,4 +292,17 @@ public class EnemyTests : GameTest
         Assert.True(Host.RunUntil(() => fish.activeSelf, 3));
         NoScriptErrors();
     }
+
+    [Fact]
+    public void AFishManLeftOfThePlayerShootsItsFireballAtHim()
+    {
+        var spawner = Level(g => g.Spawner(Scenes.FishMan, 1, new Vector3(-3, -1.6f, 0), new Vector2(24, 12)));
+        EnemyFireBall ball = null;
+        Assert.True(Host.RunUntil(() => (ball = Find<EnemyFireBall>()) != null, 2));
+        float x = ball.transform.position.x;
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 1));
+        Assert.True(ball.transform.position.x > x);
+        Assert.True(Gap(spawner.GetComponentInChildren<FishMan>().gameObject) < -1);
+        NoScriptErrors();
+    }
 }

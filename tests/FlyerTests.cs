@@ -148,6 +148,8 @@ public class FlyerTests : GameTest
         Assert.InRange(high, 3.4f, 3.55f);
         Assert.True(ghost.gameObject.activeSelf);
         Assert.True(Host.RunUntil(() => !ghost.gameObject.activeSelf, 0.5f));
+        Find<RoomBounds>().ActiveGameObjectsInRoom();
+        Assert.Equal(new Vector3(14, 3, 0), t.position);
         NoScriptErrors();
     }
 

@@ -163,6 +163,19 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void AfterTheLastLevelTheEndingReturnsToAMenuWithAllSixLevelsOpen()
+    {
+        Load("StartMenu");
+        SavedGameData.instance.UnlockLevel(6);   // as level 6's end does
+        Load("Ending");
+        Find<LoadMainMenu>().GoToMainMenu();
+        Assert.True(Host.RunUntil(() => Host.ActiveSceneName == "StartMenu", 1f));
+        Host.Step();
+        Assert.All(Enumerable.Range(1, 6), level => Assert.False(LockShown(level)));
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void ThePauseButtonTogglesTimeAndMusicButNotWhileTheAdPromptIsUp()
     {
         Load("1");
