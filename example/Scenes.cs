@@ -183,7 +183,8 @@ public static partial class Scenes
             .Add<LevelComplete>(l => { l.fanFare = Clip("FanFare"); l.LevelName = name; l.FinalLevel = name == "6"; });
     }
 
-    /// <summary>What every level holds: managers, the camera and its rooms, the room bounds, the HUD,
+    /// <summary>What every level holds: managers, the camera and its rooms (their change events wired to
+    /// the player and the room bounds), the room bounds, the HUD,
     /// the ad and no-connection prompts, pause controls, and the player at its respawn point.
     /// <paramref name="room"/> is the one camera room (x, y its lower left corner).</summary>
     public static Player LevelBase(string name, Rect room)
@@ -193,7 +194,12 @@ public static partial class Scenes
         camera.Add<Camera>(c => c.orthographicSize = 5.76f);
         camera.AddComponent<ProCamera2D>();
         camera.AddComponent<ProCamera2DShake>();
-        camera.Add<ProCamera2DRooms>(r => r.Rooms.Add(new Room { Dimensions = new Rect(room.center, room.size), ZoomScale = 1 }));
+        camera.Add<ProCamera2DRooms>(r =>
+        {
+            r.Rooms.Add(new Room { Dimensions = new Rect(room.center, room.size), ZoomScale = 1 });
+            r.OnStartedTransition = (entered, previous) => RoomTransitionStarted();
+            r.OnFinishedTransition = (entered, previous) => RoomTransitionFinished();
+        });
         CameraParts(camera);
         var roomBounds = Make("RoomBounds", Vector3.zero).AddComponent<RoomBounds>();
         // Not tagged LevelBoarder: this trigger covers the whole room, and a projectile that meets a

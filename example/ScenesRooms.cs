@@ -11,8 +11,8 @@ public static partial class Scenes
 
     /// <summary>Room 0 (x -10..10, y -2..10) where the player starts, with a walking slime and a
     /// vertical-follow trigger; a door at x 10 into room 1 (x 10..30), with a bat and side spikes and a
-    /// pit at its right end; room 2 below room 1 (y -14..-2) with nothing in it; room 3 left of room 0
-    /// with side spikes. With
+    /// pit at its right end; room 2 below room 1 (y -14..-2), a shaft with nothing in it: the player
+    /// drops into it and climbs out of it; room 3 left of room 0 with side spikes. With
     /// <paramref name="bossRush"/> the door is a boss-rush door.</summary>
     public static Player RoomsLevel(bool bossRush = false)
     {
@@ -22,6 +22,8 @@ public static partial class Scenes
         rooms.Rooms.Add(new Room { Dimensions = new Rect(20, 4, 20, 12), ZoomScale = 1 });
         rooms.Rooms.Add(new Room { Dimensions = new Rect(20, -8, 20, 12), ZoomScale = 1 });
         rooms.Rooms.Add(new Room { Dimensions = new Rect(-20, 4, 20, 12), ZoomScale = 1 });
+        // Room 2 is a shaft: the player drops into it (1) and climbs out of it (2).
+        rooms.OnStartedTransition = (entered, previous) => RoomTransitionStarted(entered == 2 ? 1 : previous == 2 ? 2 : 0);
         Ground("Floor", new Vector3(7, -0.5f, 0), 38, 1);
         Ground("PitFloor", new Vector3(20, -6.5f, 0), 20, 1);
         Ground("Wall", new Vector3(30.5f, 1.5f, 0), 1, 17);
@@ -32,6 +34,8 @@ public static partial class Scenes
         var gate = Make("Door", new Vector3(10, 1.5f, 0), door.transform);
         gate.Draw("Door", 0.5f, 3);
         door.Add<Door>(d => { d._door = gate; d.OpenFx = Clip("DoorFx"); d.Speed = 6; d.BossRush = bossRush; });
+        // The shaft's mouth is a door too: the player's door check meeting it turns room switching on.
+        Make("ShaftDoor", new Vector3(28, -1, 0)).Box(4, 2, true).gameObject.layer = DoorLayer;
         Make("DoorCheck", Vector3.zero, player.transform).Box(0.8f, 1.6f, true).gameObject
             .Add<DoorTrigger>(t => { t.myCam = rooms; t.collisionMask = DoorMask; });
         Make("YaxisTrigger", new Vector3(4, 1.5f, 0)).Box(1, 6, true).gameObject.AddComponent<YaxisTrigger>();
@@ -52,7 +56,7 @@ public static partial class Scenes
     /// <summary>The camera's room events as a level wires them, when a room transition starts: a
     /// shaft or boss room tells the player its direction (1 down, 2 up, 3 boss room), the player
     /// takes over and the bounds move on.</summary>
-    public static void RoomTransitionStarted(int direction = 0)
+    static void RoomTransitionStarted(int direction = 0)
     {
         var player = Object.FindObjectOfType<Player>();
         if (direction > 0) player.DoorTrigger(direction);
@@ -61,7 +65,7 @@ public static partial class Scenes
     }
 
     /// <summary>When the transition ends: the player gets control back and the room comes alive.</summary>
-    public static void RoomTransitionFinished()
+    static void RoomTransitionFinished()
     {
         Object.FindObjectOfType<Player>().TransitionFinished();
         Object.FindObjectOfType<CheckLevelBounds>().StartingRoom();

@@ -17,7 +17,7 @@ public class RoomTests : GameTest
 
     static Player Player => Find<Player>();
     static ProCamera2DRooms Rooms => Camera.main.GetComponent<ProCamera2DRooms>();
-    static int RoomOfPlayer => Rooms.ComputeCurrentRoom(Player.transform.position);
+    static Rect Bounds => MainGameManager.instance.SpawnBounds;
     static GameObject Registered(string name) =>
         MainGameManager.instance.AllEnemies.Concat(MainGameManager.instance.AllPowerUpsPlatforms).Single(g => g.name == name);
 
@@ -85,23 +85,22 @@ public class RoomTests : GameTest
     }
 
     [Fact]
-    public void TransitionsWalkThroughTheDoor_DropIntoAnEmptyRoom_ClimbBack_AndTheBossRoomStopsSwitching()
+    public void RoomChangesWalkThroughTheDoor_DropIntoTheShaft_ClimbBack_AndTheBossRoomStopsSwitching()
     {
         Load("Rooms");
         Host.Run(1);
         var currentRoom = typeof(Player).GetField("currentRoom", BindingFlags.NonPublic | BindingFlags.Instance);
 
-        // Walking: the player keeps walking into room 1 whatever is held, until the camera arrives.
+        // Walking through the door starts the change: the bounds move on and the player keeps walking
+        // into room 1 whatever is held; when it ends the room's enemies wake.
         Hold(1);
-        Assert.True(Host.RunUntil(() => RoomOfPlayer == 1, 3));
-        Scenes.RoomTransitionStarted();
-        Assert.Equal(new Rect(10, -2, 20, 12), MainGameManager.instance.SpawnBounds);
+        Assert.True(Host.RunUntil(() => Bounds.x == 10, 3));
+        Assert.False(Registered("Bat").activeSelf);
         Hold(-1);
         float x = Player.transform.position.x;
         Host.Run(0.5f);
         Assert.True(Player.transform.position.x > x + 1.5f);
-        Scenes.RoomTransitionFinished();
-        Assert.True(Registered("Bat").activeSelf);
+        Assert.True(Host.RunUntil(() => Registered("Bat").activeSelf, 1));
         Assert.True(Registered("SideSpikes").activeSelf);
         Host.Run(0.1f);
         x = Player.transform.position.x;
@@ -109,17 +108,14 @@ public class RoomTests : GameTest
         Assert.True(Player.transform.position.x < x);
         Assert.Equal(1, currentRoom.GetValue(Player));
 
-        // Dropping down the pit: the player hangs still until the camera arrives, then falls.
+        // Dropping into the shaft: the player hangs still until the change ends, then falls.
         Hold(1);
-        Assert.True(Host.RunUntil(() => RoomOfPlayer == 2, 5));
+        Assert.True(Host.RunUntil(() => Bounds.y == -14, 5));
         Hold(0);
-        Scenes.RoomTransitionStarted(1);
         Assert.True(Rooms.AutomaticRoomActivation);
         var hang = Player.transform.position;
         Host.Run(0.5f);
         Assert.Equal(hang, Player.transform.position);
-        Scenes.RoomTransitionFinished();
-        Assert.Equal(new Rect(10, -14, 20, 12), MainGameManager.instance.SpawnBounds);
         Assert.True(Host.RunUntil(() => Player.transform.position.y < -5f, 2));
         Host.Run(0.2f);
         Assert.Equal(2, currentRoom.GetValue(Player));
@@ -127,18 +123,22 @@ public class RoomTests : GameTest
 
         // Climbing: a jump into room 1 carries the player on up at a steady speed.
         Input.SetButton("Jump", true);
-        Assert.True(Host.RunUntil(() => RoomOfPlayer == 1, 2));
-        Scenes.RoomTransitionStarted(2);
+        Assert.True(Host.RunUntil(() => Bounds.y == -2, 2));
         Input.SetButton("Jump", false);
         float y = Player.transform.position.y;
         Host.Run(0.5f);
         Assert.InRange(Player.transform.position.y - y, 2.5f, 2.9f);
-        Scenes.RoomTransitionFinished();
-        Host.Run(0.1f);
-        Assert.Equal(1, currentRoom.GetValue(Player));
+        Assert.True(Host.RunUntil(() => (int)currentRoom.GetValue(Player) == 1, 1));
 
+        // Falling back, the shaft's door turns switching on; the boss room's DoorTrigger(3) turns it
+        // off, and the drop changes no room.
+        Assert.True(Host.RunUntil(() => Rooms.AutomaticRoomActivation, 2));
         Player.DoorTrigger(3);
         Assert.False(Rooms.AutomaticRoomActivation);
+        Assert.True(Host.RunUntil(() => Player.transform.position.y < -5f, 2));
+        Host.Run(1);
+        Assert.Equal(1, Rooms.CurrentRoomIndex);
+        Assert.Equal(new Rect(10, -2, 20, 12), Bounds);
         NoScriptErrors();
     }
 
