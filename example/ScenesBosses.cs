@@ -79,8 +79,11 @@ public static partial class Scenes
     /// at its x, the lightning bolts under the ceiling, and zombies to summon.</summary>
     static void AqulaParts(LevelFinishOrb orb)
     {
-        Make("Acid", new Vector3(6, -3, 0)).Draw("Acid", 20, 2).gameObject
-            .Add<MoveTiles>(m => { m.PositonToMoveTo = 2.5f; m.waitTime = 5; m.moveSpeed = 1; });
+        var acid = Make("Acid", new Vector3(6, -3, 0));
+        acid.Draw("Acid", 20, 2);
+        acid.Box(20, 2, true);
+        acid.Hurts();
+        acid.Add<MoveTiles>(m => { m.PositonToMoveTo = 2.5f; m.waitTime = 5; m.moveSpeed = 1; });
         Make("Beakers", new Vector3(-1, 0.5f, 0)).Add<BeakerBubble>(b =>
         {
             b.bubblesFx = Clip("BubblesFx");
@@ -91,9 +94,11 @@ public static partial class Scenes
         {
             var p = Make("SpikePlatform" + i, new Vector3(6, 0.5f + i * 2, 0));
             p.Draw("SpikePlatform", 2, 0.5f);
+            p.Box(2, 0.5f, true);
+            p.Hurts();
             platforms.Add(p.Add<BossSpikePlatform>(s => s.direction = BossSpikePlatformDirection.Left));
         }
-        var link = Host.Prefab("ChainLink", go => { go.Draw("ChainLink", 0.5f, 1); go.AddComponent<Animator>(); });
+        var link = Host.Prefab("ChainLink", go => { go.Draw("ChainLink", 0.5f, 1); go.Box(0.5f, 1, true); go.Hurts(); go.AddComponent<Animator>(); });
         var lightning = Make("Lightning", new Vector3(6, 10, 0)).AddComponent<LightningController>();
         lightning._lightningBoltParent = new LightningBolt[3];
         for (int i = 0; i < 3; i++)

@@ -78,12 +78,18 @@ public static partial class Scenes
     {
         var acid = Make("Acid", acidPosition);
         acid.Draw("Acid", 20, 4);
+        acid.Box(20, 4, true);
+        acid.Hurts();
         var moveTiles = acid.AddComponent<MoveTiles>();
         var go = Make("LavaTrigger", position);
         go.Box(2, 3, true);
         go.AddComponent<ProCamera2DShake>();
         return go.Add<LavaTrigger>(t => { t._moveTiles = moveTiles; t.PositonToMoveTo = 3; t.waitTime = 1; t.moveSpeed = 3; });
     }
+
+    /// <summary>What hurts the player on a hazard's trigger: EnemyClass set as a weapon's, so it registers
+    /// nothing and is left where it is when hidden.</summary>
+    static EnemyClass Hurts(this GameObject go) => go.Add<EnemyClass>(e => { e.isWeapon = true; e.SetPositionAfterDisable = false; });
 
     static GameObject lavaBall;
     static GameObject LavaBallPrefab()
@@ -93,6 +99,7 @@ public static partial class Scenes
         {
             go.Draw("LavaBall", 0.6f, 0.6f);
             go.Box(0.6f, 0.6f, true);
+            go.Hurts();
             go.AddComponent<LavaBall>();
         });
     }
@@ -144,7 +151,7 @@ public static partial class Scenes
     /// <summary>A spiked wall, 3 wide and 2 high, that drops 4 units.</summary>
     public static SpikeWalls SpikeWall(Vector3 position)
     {
-        var spike = Host.Prefab("WallSpike", go => { go.Draw("WallSpike"); go.Box(0.8f, 0.5f, true); });
+        var spike = Host.Prefab("WallSpike", go => { go.Draw("WallSpike"); go.Box(0.8f, 0.5f, true); go.Hurts(); });
         var wall = Make("SpikeWall", position);
         wall.Draw("SpikeWall", 3, 2);
         wall.Box(3, 2);
@@ -160,16 +167,20 @@ public static partial class Scenes
         var go = Make("SideSpike", position, parent.transform);
         go.Draw("SideSpike", 1.5f, 0.5f);
         var box = go.Box(1.5f, 0.5f, true);
+        go.Hurts();
         return go.Add<sideSpike>(s => { s.Trigger = box; s.PositionToMoveTo = new Vector3(2, 0, 0); s.CoolDown = 0.5f; s.DelayTime = 0.2f; s.ShakeFX = Clip("ShakeFx"); });
     }
 
-    /// <summary>A crusher 3 wide that watches 8 units below it for the player.</summary>
+    /// <summary>A crusher 3 wide that watches 8 units below it for the player; the trigger on its underside hurts.</summary>
     public static SmashBlock Crusher(Vector3 position)
     {
         var go = Make("SmashBlock", position);
         go.layer = EnemyLayer;
         go.Draw("SmashBlock", 3, 1);
         go.Box(3, 1);
+        var spikes = Make("SmashBlockSpikes", position + new Vector3(0, -0.5f, 0), go.transform);
+        spikes.Box(3, 0.5f, true);
+        spikes.Hurts();
         go.AddComponent<Animator>();
         go.Add<Controller2D>(c => c.collisionMask = GroundMask);
         go.AddComponent<ProCamera2DShake>();
@@ -245,6 +256,7 @@ public static partial class Scenes
         {
             go.Draw("Saw", 1, 1);
             go.Box(1, 1, true);
+            go.Hurts();
             go.AddComponent<Rotation>();
         });
         return Make("OrbitSprite", position).Add<OrbitSprite>(o => { o.ChainLink = link; o.Saw = saw; o.SizeOfRadius = pieces; o.speed = 100; });

@@ -85,8 +85,15 @@ public class BossTests : GameTest
             bolts |= Active("Bolt0") && Active("Bolt2");
             teleport |= Active("AqulaProjectile(Clone)") && !boss.GetComponent<SpriteRenderer>().enabled;
             acidRose |= acid.position.y > -2 && beakers.All(a => a.GetInteger("State") == 1);
+            // Once the spike platforms are out, and then once a bolt is, the player stands in its way unguarded.
+            bool inSpikes = spikeX == 3 && spike.activeSelf && Player.hitPoints == 100;
+            var bolt = Player.hitPoints == 80 ? GameObject.Find("Bolt1") : null;
+            Player.GodMode = !inSpikes && bolt == null;
+            if (inSpikes) Player.transform.position = new Vector3(3, 0.8f, 0);
+            if (bolt != null) Player.transform.position = bolt.transform.position + Vector3.down * 5;
             return minions && balls && spike != null && bolts && teleport && acidRose;
         }, 70));
+        Assert.Equal(60, Player.hitPoints); // hurt once by the spikes, once by the bolt
         Assert.Equal(3, spikeX, 3); // thrust 3 toward the player, on the boss's left, then put back
         Assert.False(spike.activeSelf);
         Assert.Equal(new Vector3(6, 0.5f, 0), spike.transform.position);
@@ -160,6 +167,8 @@ public class BossTests : GameTest
         Host.Run(1);
         Assert.Equal(-2, acid.transform.position.y, 1);
         Assert.True(Host.RunUntil(() => acid.transform.position.y > -0.501f, 2));
+        Assert.True(Player.hitPoints < 100); // it covers the player's feet
+        Player.GodMode = true; // else the player dies in it before it drops
         Host.Run(4.8f);
         Assert.Equal(-0.5f, acid.transform.position.y, 3);
         Assert.True(Host.RunUntil(() => acid.transform.position.y < -2.999f, 0.6f));

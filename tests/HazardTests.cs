@@ -54,6 +54,7 @@ public class HazardTests : GameTest
         Assert.True(Host.RunUntil(() => acid.position.y > -3, 1));
         Assert.True(Shaking(player));
         Assert.True(Host.RunUntil(() => Near(acid.position.y, 0), 2));
+        Assert.True(player.hitPoints < 100);
         Assert.True(Host.RunUntil(() => Near(acid.position.y, -3), 2));
         NoScriptErrors();
     }
@@ -82,7 +83,7 @@ public class HazardTests : GameTest
     public void WaveSpawnerThrowsWhileThePlayerStandsInItAndLeavesABallInFlightWhereItIs()
     {
         LavaBallSpawner spawner = null;
-        Room(() => spawner = Scenes.LavaBallSpawner(new Vector3(1, 0, 0), 1, triggered: true));
+        var player = Room(() => spawner = Scenes.LavaBallSpawner(new Vector3(1, 0, 0), 1, triggered: true));
         var ball = spawner.GetComponentInChildren<LavaBall>(true).transform;
         Assert.False(ball.gameObject.activeSelf);
 
@@ -99,6 +100,7 @@ public class HazardTests : GameTest
         }
         Assert.True(wasActive);
         Assert.InRange(longestStep, 0.1f, 1f);
+        Assert.True(player.hitPoints < 100);
         NoScriptErrors();
     }
 
@@ -141,6 +143,8 @@ public class HazardTests : GameTest
         Assert.Equal(1, Played("SmashFx"));
         Assert.True(Host.RunUntil(() => Near(wall.transform.position.y, 5), 3));
         Assert.True(Host.RunUntil(() => wall.transform.position.y < 5, 2));
+        player.transform.position = new Vector3(6, 0.8f, 0); // under the wall as it drops again
+        Assert.True(Host.RunUntil(() => player.hitPoints < 100, 1));
         NoScriptErrors();
     }
 
@@ -157,7 +161,7 @@ public class HazardTests : GameTest
     public void SideSpikeShakesThrustsSidewaysReturnsAndLoops()
     {
         sideSpike spike = null;
-        Room(() => spike = Scenes.SideSpike(new Vector3(4, 1, 0)));
+        var player = Room(() => spike = Scenes.SideSpike(new Vector3(4, 1, 0)));
         Assert.Contains(spike.transform.parent.gameObject, Manager.AllPowerUpsPlatforms);
         var x = spike.transform;
 
@@ -165,6 +169,7 @@ public class HazardTests : GameTest
         Assert.InRange(x.position.x, 3.9f, 4.1f);
         Assert.Equal(1, Played("ShakeFx"));
         Assert.True(Host.RunUntil(() => Near(x.position.x, 2), 1.5f));
+        Assert.True(player.hitPoints < 100);
         Assert.True(Host.RunUntil(() => Near(x.position.x, 4), 2));
         Assert.True(Host.RunUntil(() => Played("ShakeFx") == 2, 1));
         NoScriptErrors();
@@ -179,6 +184,7 @@ public class HazardTests : GameTest
 
         Assert.True(Host.RunUntil(() => state.GetInteger("State") == 2, 2));
         Assert.Equal(0.5f, crusher.transform.position.y, 3);
+        Assert.True(player.hitPoints < 100);
         Assert.True(Shaking(player));
         Assert.Equal(1, Played("SmashFx"));
         Assert.True(Host.RunUntil(() => Near(crusher.transform.position.y, 4), 3));
@@ -302,7 +308,7 @@ public class HazardTests : GameTest
     public void SpinningSawTurnsWithItsChainAboutTheCentreAndSpinsAtItsSpeed()
     {
         OrbitSprite orbit = null;
-        Room(() => orbit = Scenes.SpinningSaw(new Vector3(6, 3, 0), 3));
+        var player = Room(() => orbit = Scenes.SpinningSaw(new Vector3(6, 3, 0), 3));
         Assert.Equal(2, Manager.AllEnemies.Count(e => e == orbit.gameObject));
         var saw = orbit.GetComponentInChildren<Rotation>().transform;
         float radius = Vector3.Distance(saw.position, orbit.transform.position);
@@ -313,6 +319,8 @@ public class HazardTests : GameTest
         Assert.Equal(radius, Vector3.Distance(saw.position, orbit.transform.position), 3);
         Assert.True(saw.position.y > 4);
         Assert.Equal(360 - 120, saw.localEulerAngles.z, 0);
+        player.transform.position = new Vector3(6, 0.8f, 0); // under the centre, where the saw comes round
+        Assert.True(Host.RunUntil(() => player.hitPoints < 100, 2));
         NoScriptErrors();
     }
 }
