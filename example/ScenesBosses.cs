@@ -11,8 +11,8 @@ public static partial class Scenes
     public static void RegisterBossRooms()
     {
         Host.RegisterScene("AqulaRoom", () => BossRoom("aqulaLife", AqulaParts));
-        Host.RegisterScene("WolfRoom", () => BossRoom("wolfLife", WolfParts));
-        Host.RegisterScene("ZombieRoom", () => BossRoom("zombieLife", ZombieParts));
+        Host.RegisterScene("WolfRoom", () => BossRoom("wolfLife", orb => WolfParts(orb, new Vector3(6, 0.8f, 0))));
+        Host.RegisterScene("ZombieRoom", () => BossRoom("zombieLife", orb => ZombieParts(new Vector3(6, 4, 0))));
     }
 
     static bool BossRushOn => SavedGameData.instance != null && SavedGameData.instance.IsBossRush;
@@ -126,10 +126,10 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>The wolf beast on the floor at (6, 0.8).</summary>
-    static void WolfParts(LevelFinishOrb orb)
+    /// <summary>The wolf beast standing on the floor at <paramref name="at"/>.</summary>
+    static WolfBeast WolfParts(LevelFinishOrb orb, Vector3 at)
     {
-        BossBody(Make("WolfBeast", new Vector3(6, 0.8f, 0)), 1.6f, 1.6f, 30, true).Add<WolfBeast>(w =>
+        return BossBody(Make("WolfBeast", at), 1.6f, 1.6f, 30, true).Add<WolfBeast>(w =>
         {
             w.HowlFx = Clip("HowlFx"); w.SmashFx = Clip("SmashFx"); w.LaughFx = Clip("LaughFx"); w.DeadFx = Clip("DeadFx");
             w.SlashFx = Clip("SlashFx");
@@ -139,12 +139,12 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>The zombie boss floating at (6, 4), with its ground zombies and flying heads.</summary>
-    static void ZombieParts(LevelFinishOrb orb)
+    /// <summary>The zombie boss floating at <paramref name="at"/>, with its ground zombies and flying heads.</summary>
+    static ZombieBoss ZombieParts(Vector3 at)
     {
-        var boss = BossBody(Make("ZombieBoss", new Vector3(6, 4, 0)), 1.4f, 2, 30, true);
-        var firePoint = Make("FirePoint", new Vector3(5.2f, 4, 0), boss.transform).transform;
-        boss.Add<ZombieBoss>(z =>
+        var boss = BossBody(Make("ZombieBoss", at), 1.4f, 2, 30, true);
+        var firePoint = Make("FirePoint", at + new Vector3(-0.8f, 0, 0), boss.transform).transform;
+        return boss.Add<ZombieBoss>(z =>
         {
             z.AppearFx = Clip("AppearFx"); z.LaughFx = Clip("LaughFx"); z.DeadFx = Clip("DeadFx"); z.DashFx = Clip("DashFx");
             z.ChargeFx = Clip("ChargeFx");

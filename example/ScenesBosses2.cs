@@ -103,11 +103,11 @@ public static partial class Scenes
             return path.Add<PathManager>(p => p.waypoints = waypoints);
         }
 
-        /// <summary>Boss rush: five rooms 20 wide in a row (centres at x 0, 20, .. 80) on one floor, with
-        /// boss-rush doors between them, the player starting in the first. The ghost boss waits in room 0,
-        /// the wolf and zombie bosses (plain stand-ins here; their own scene pieces are elsewhere) in rooms
-        /// 1 and 2, the pumpkin knight with its exit orb in room 3 and the hand boss in room 4; each shows
-        /// its life bar under its own tag. The boss manager comes last, once the bosses have hidden.</summary>
+        /// <summary>Boss rush: five closed rooms 20 wide in a row (centres at x 0, 20, .. 80) on one floor
+        /// under one ceiling, with boss-rush doors between them walled above, the player starting in the
+        /// first. The ghost boss waits in room 0, the wolf beast in room 1, the zombie boss in room 2, the
+        /// pumpkin knight with its exit orb in room 3 and the hand boss in room 4; each shows its life bar
+        /// under its own tag. The boss manager comes last, once the bosses have hidden.</summary>
         public static void BossRush()
         {
             var player = LevelBase("BossRush", FirstRoom);
@@ -117,31 +117,28 @@ public static partial class Scenes
             Ground("Floor", new Vector3(40, -0.5f, 0), 100, 1);
             Ground("LeftWall", new Vector3(-9.5f, 5, 0), 1, 14);
             Ground("RightWall", new Vector3(89.5f, 5, 0), 1, 14);
+            Ground("Ceiling", new Vector3(40, 12.5f, 0), 100, 1);
             for (int i = 0; i < 4; i++)
             {
-                var door = Make("DoorFrame", new Vector3(10 + 20 * i, 1.5f, 0));
-                door.layer = DoorLayer;
-                door.Box(1, 3, true);
-                var gate = Make("Door", door.transform.position, door.transform);
-                gate.Draw("Door", 0.5f, 3);
-                door.Add<Door>(d => { d._door = gate; d.OpenFx = Clip("DoorFx"); d.Speed = 6; d.BossRush = true; });
+                DoorWithGate(new Vector3(10 + 20 * i, 1.5f, 0), true);
+                Ground("WallAboveDoor", new Vector3(10 + 20 * i, 7.5f, 0), 1, 9);
             }
             Make("DoorCheck", Vector3.zero, player.transform).Box(0.8f, 1.6f, true).gameObject
                 .Add<DoorTrigger>(t => { t.myCam = rooms; t.collisionMask = DoorMask; });
 
             LifeBar("BossLifeBar", "BossLifeBarFill");
+            LifeBar("WolfLifeBar", "wolfLife");
+            LifeBar("ZombieLifeBar", "zombieLife");
             LifeBar("PumpkinLifeBar", "pumpkinLife");
             LifeBar("HandLifeBar", "handLife");
             var ghost = Ghost(new Vector3(6, 3, 0));
-            var wolf = Make("WolfBoss", new Vector3(26, 0.8f, 0));
-            wolf.Draw("WolfBeast", 1.6f, 1.6f);
-            var zombie = Make("ZombieBoss", new Vector3(46, 4, 0));
-            zombie.Draw("ZombieBoss", 1.6f, 2);
+            var wolf = WolfParts(null, new Vector3(26, 0.8f, 0));
+            var zombie = ZombieParts(new Vector3(46, 4, 0));
             var knight = Knight(new Vector3(66, 1, 0), Orb(new Vector3(63, 6, 0), false));
             Hand(new Vector3(80, 7.5f, 0));
             Make("BossManager", Vector3.zero).Add<BossManager>(m =>
             {
-                m.GhostBoss = ghost.gameObject; m.WolfBoss = wolf; m.ZombieBoss = zombie; m.PumpkinBoss = knight.gameObject;
+                m.GhostBoss = ghost.gameObject; m.WolfBoss = wolf.gameObject; m.ZombieBoss = zombie.gameObject; m.PumpkinBoss = knight.gameObject;
             });
         }
 

@@ -28,12 +28,7 @@ public static partial class Scenes
         Ground("PitFloor", new Vector3(20, -6.5f, 0), 20, 1);
         Ground("Wall", new Vector3(30.5f, 1.5f, 0), 1, 17);
 
-        var door = Make("DoorFrame", new Vector3(10, 1.5f, 0));
-        door.layer = DoorLayer;
-        door.Box(1, 3, true);
-        var gate = Make("Door", new Vector3(10, 1.5f, 0), door.transform);
-        gate.Draw("Door", 0.5f, 3);
-        door.Add<Door>(d => { d._door = gate; d.OpenFx = Clip("DoorFx"); d.Speed = 6; d.BossRush = bossRush; });
+        DoorWithGate(new Vector3(10, 1.5f, 0), bossRush);
         // The shaft's mouth is a door too: the player's door check meeting it turns room switching on.
         Make("ShaftDoor", new Vector3(28, -1, 0)).Box(4, 2, true).gameObject.layer = DoorLayer;
         Make("DoorCheck", Vector3.zero, player.transform).Box(0.8f, 1.6f, true).gameObject
@@ -51,6 +46,20 @@ public static partial class Scenes
         Make("LeftSpikes", new Vector3(-20, 0.5f, 0)).AddComponent<SideSpikeParent>();
 
         return player;
+    }
+
+    /// <summary>A door 3 high: its frame a trigger on the door layer, its gate a solid box on the ground
+    /// layer that stops what walks into it until the door lifts it.</summary>
+    static void DoorWithGate(Vector3 at, bool bossRush)
+    {
+        var door = Make("DoorFrame", at);
+        door.layer = DoorLayer;
+        door.Box(1, 3, true);
+        var gate = Make("Door", at, door.transform);
+        gate.layer = GroundLayer;
+        gate.Box(0.5f, 3);
+        gate.Draw("Door", 0.5f, 3);
+        door.Add<Door>(d => { d._door = gate; d.OpenFx = Clip("DoorFx"); d.Speed = 6; d.BossRush = bossRush; });
     }
 
     /// <summary>The camera's room events as a level wires them, when a room transition starts: a

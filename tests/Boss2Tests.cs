@@ -244,32 +244,47 @@ public class Boss2Tests : GameTest
     }
 
     [Fact]
-    public void BossRushShowsTheGhostAndHidesTheWolfAndZombie_DoorsStayShutUntilTheBossIsBeaten()
+    public void BossRushWakesEachBossInItsRoom_AndItsShutDoorStopsThePlayerUntilTheBossIsBeaten()
     {
         Load("StartMenu");
         Press("BossRushButton");
         Assert.True(Host.RunUntil(() => Host.ActiveSceneName == "BossRush", 2));
         Host.Run(0.1f);
         var ghost = Hidden<GhostBoss>();
+        var wolf = Hidden<WolfBeast>();
+        var zombie = Hidden<ZombieBoss>();
         Assert.True(ghost.gameObject.activeSelf && SavedGameData.instance.bossIsActive);
-        Assert.Null(GameObject.Find("WolfBoss"));
-        Assert.Null(GameObject.Find("ZombieBoss"));
+        Assert.False(wolf.gameObject.activeSelf || zombie.gameObject.activeSelf);
         Assert.False(Hidden<PumpkinKnight>().gameObject.activeSelf || Hidden<HandBoss>().gameObject.activeSelf);
-
-        var gate = GameObject.Find("Door").transform;
         Host.Run(3);
-        Hold(1);
-        Assert.True(Host.RunUntil(() => Player.transform.position.x > 11, 3));
-        Hold(0);
-        Assert.True(gate.position.y <= 1.5f);
-        Assert.False(Played("DoorFx"));
 
-        Hit(ghost, 3);
-        Assert.True(Host.RunUntil(() => !SavedGameData.instance.bossIsActive, 2));
-        Hold(-1);
-        Assert.True(Host.RunUntil(() => Player.atDoor, 2));
-        Host.Run(0.2f);
-        Assert.True(Played("DoorFx") && gate.position.y > 2);
+        // Walking right into the door at doorX: while the boss lives the gate stays shut and stops the
+        // player; once it is beaten, the player steps back and the door opens as he walks into it again.
+        void ShutUntilBeaten(Component boss, float doorX)
+        {
+            var gate = Object.FindObjectsOfType<Door>().Single(d => d.transform.position.x == doorX)._door.transform;
+            Player.GodMode = true;
+            Hold(1);
+            Assert.False(Host.RunUntil(() => Player.transform.position.x > doorX - 0.6f, 6));
+            Assert.True(Player.transform.position.x > doorX - 1);
+            Assert.Equal(1.5f, gate.position.y);
+            Hit(boss, 3);
+            Assert.True(Host.RunUntil(() => !boss.gameObject.activeSelf && !SavedGameData.instance.bossIsActive, 2));
+            Hold(-1);
+            Host.Run(0.5f);
+            Hold(1);
+            Assert.True(Host.RunUntil(() => gate.position.y > 2, 2));
+            Assert.True(Host.RunUntil(() => Player.transform.position.x > doorX + 1, 3));
+        }
+
+        ShutUntilBeaten(ghost, 10);
+        Assert.True(Played("DoorFx"));
+        foreach (var (boss, bar, doorX) in new (Component, string, float)[] { (wolf, "wolfLife", 30), (zombie, "zombieLife", 50) })
+        {
+            Assert.True(Host.RunUntil(() => boss.gameObject.activeSelf, 2));
+            Assert.True(Host.RunUntil(() => GameObject.FindGameObjectWithTag(bar) != null && Bar(bar) >= 1, 5));
+            ShutUntilBeaten(boss, doorX);
+        }
         NoScriptErrors();
     }
 }

@@ -77,7 +77,8 @@ public class RoomTests : GameTest
         Host.Run(1);
         SavedGameData.instance.bossIsActive = true; // as a boss sets it when its fight begins
         Hold(1);
-        Assert.True(Host.RunUntil(() => Player.transform.position.x > 10, 3));
+        Host.Run(3);
+        Assert.True(Player.transform.position.x < 9.5f);
         Assert.False(Player.atDoor);
         Assert.Equal(1.5f, GameObject.Find("Door").transform.position.y);
         Assert.DoesNotContain(BetterSoundManager.instance.effectsSource.Played, c => c.name == "DoorFx");
