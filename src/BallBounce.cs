@@ -126,10 +126,6 @@ public class BallBounce : MonoBehaviour
         if (isActive == true)
         {
             float delta = Time.deltaTime;
-            if (delta != 0.018)
-            {
-                delta = 0.018f;
-            }
 
 
             if (_controller2D.collisions.left == true)

@@ -103,10 +103,6 @@ public class BibBob : MonoBehaviour {
             if (isActive == true)
             {
                 float delta = Time.deltaTime;
-                if (delta != 0.018)
-                {
-                    delta = 0.018f;
-                }
 
                 if (controller2D.collisions.left == true || controller2D.collisions.right == true)
                 {

@@ -53,9 +53,6 @@ public class BirdBomb : MonoBehaviour {
 
 	private void Update () {
         float deltaTime = Time.deltaTime;
-        // The step is fixed at 0.018 s per frame regardless of frame time, so speed scales with
-        // frame rate.
-        if (deltaTime != 0.018f) deltaTime = 0.018f;
 
         // Only horizontal distance counts, so height difference never affects firing or
         // despawning.

@@ -78,8 +78,6 @@ public class BoneThrower : MonoBehaviour {
                 float distanceToPlayer = Vector3.Distance(transform.position, _player.transform.position);
 
                 float deltaTime = Time.deltaTime;
-                // The step is fixed at 0.018 s per frame, the same as the other walkers.
-                if (deltaTime != 0.018f) deltaTime = 0.018f;
 
                 if (controller2D.collisions.left || controller2D.collisions.right) {
                     transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, 1);

@@ -134,12 +134,6 @@ using UnityEngine;
 
                  /*Used to calculate the rotation of the in-game character instead of physical to prevent the box-colliders from moving*/
                     float deltaTime = Time.deltaTime;
-                    if (deltaTime != .018f)
-                        {
-                            // A fixed 0.018 step at speed 18 moves 0.324 units per frame whatever
-                            // the frame rate.
-                            deltaTime = .018f;
-                        }
                    velocity.x = transform.localScale.x * speed;
                     transform.Translate(velocity * deltaTime);
                 }

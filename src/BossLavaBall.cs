@@ -40,7 +40,6 @@ public class BossLavaBall : MonoBehaviour {
     void Update() {
         if (isActive) {
             float deltaTime = Time.deltaTime;
-            if (deltaTime != 0.018f) deltaTime = 0.018f;
 
             transform.Rotate(0, 0, transform.localScale.x * 180 * deltaTime);
             velocity.y += gravity * deltaTime;

@@ -880,12 +880,6 @@ public class DrAqula : MonoBehaviour
 
                 float delta = Time.deltaTime;
 
-                // Movement always uses a fixed 0.018 step, so speed depends on frame rate rather
-                // than on time.
-                if (delta != 0.018f)
-                {
-                    delta = 0.018f;
-                }
 
                 if (_enemyHealthManager.isHurt == true)
                 {
@@ -944,9 +938,8 @@ public class DrAqula : MonoBehaviour
                     //change direction
                 }
 
-                // The bob advances per frame, not per second. At frequency 20 one cycle takes
-                // about 63 frames.
-                elapsedTime += 0.005f;
+                // The bob advances 0.005 per 0.018 s. At frequency 20 one cycle takes about 1.1 s.
+                elapsedTime += 0.005f * delta / 0.018f;
                 float yoffset = transform.up.y * Mathf.Sin(elapsedTime * frequency) * magnitude;
 
 

@@ -105,12 +105,6 @@ public class EnemyFireBall : MonoBehaviour
         if (!PauseManager.instance.gameIsPaused)
         {
             float deltaTime = Time.deltaTime;
-            // Always forced to 0.018, so each frame moves speed * 0.018 whatever the real frame
-            // time. Speed 1 gives 0.018 units per frame.
-            if (deltaTime != 0.018f)
-            {
-                deltaTime = 0.018f;
-            }
             if (isActive)
             {
                 // Negative sign: x scale +1 flies left, -1 flies right.

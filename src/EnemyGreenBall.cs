@@ -109,12 +109,6 @@ public class EnemyGreenBall : MonoBehaviour
         if (!PauseManager.instance.gameIsPaused)
         {
             float deltaTime = Time.deltaTime;
-            // A lower bound only. Above about 55 fps it moves as if 0.018s passed. Slower frames
-            // use the real delta.
-            if (deltaTime < 0.018f)
-            {
-                deltaTime = 0.018f;
-            }
             if (isActive)
             {
                 if (chase)

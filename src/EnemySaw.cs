@@ -188,11 +188,6 @@ public class EnemySaw : MonoBehaviour
         if (!PauseManager.instance.gameIsPaused)
         {
             float deltaTime = Time.deltaTime;
-            // Fixed at 0.018 regardless of frame time, so speed 3 moves 0.054 units per frame.
-            if (deltaTime != 0.018f)
-            {
-                deltaTime = 0.018f;
-            }
 
             //disable if too far from the player
             float dis = Vector3.Distance(transform.position, _player.transform.position);

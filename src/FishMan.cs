@@ -156,10 +156,6 @@ public class FishMan : MonoBehaviour {
         if (!PauseManager.instance.gameIsPaused && isActive) {
 
             float deltaTime = Time.deltaTime;
-            //to fix slow motion (hit pause) problem.  
-            if (deltaTime != 0.018f) {
-                deltaTime = 0.018f;
-            }
 
             // Floor collision turns on at the top of the leap, once velocity goes negative, so the
             // fish passes through platforms on the way up; the despawn hop leaves it off.

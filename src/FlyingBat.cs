@@ -143,11 +143,6 @@ public class FlyingBat : MonoBehaviour {
         {
             float deltaTime = Time.deltaTime;
 
-            //to fix slow motion (hit pause) problem.  
-            if (deltaTime != 0.018f)
-            {
-                deltaTime = 0.018f;
-            }
 
             if (isActive)
             {

@@ -227,11 +227,6 @@ public class GhostBoss : MonoBehaviour {
             {
 
                 float deltaTime = Time.deltaTime;
-                //to fix slow motion (hit pause) problem.  
-                if (deltaTime != 0.018f)
-                {
-                    deltaTime = 0.018f;
-                }
 
                 if (_enemyHealthManager.isHurt == true)
                 {
@@ -255,10 +250,9 @@ public class GhostBoss : MonoBehaviour {
                 }
 
 
-                // Advances the bob by a fixed 0.005 per frame, so its speed depends on frame rate;
-                // with frequency 20 and magnitude 0.5 the vertical speed swings between -0.5 and
-                // 0.5.
-                elapsedTime += 0.005f;
+                // Advances the bob by 0.005 per 0.018 s; with frequency 20 and magnitude 0.5 the
+                // vertical speed swings between -0.5 and 0.5.
+                elapsedTime += 0.005f * deltaTime / 0.018f;
                 float yPos = transform.up.y * Mathf.Sin(elapsedTime * frequency) * magnitude;
                 velocity.y = yPos;
                 velocity.x = transform.localScale.x * -walkingSpeed;

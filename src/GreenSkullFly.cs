@@ -104,13 +104,8 @@ public class GreenSkullFly : MonoBehaviour {
         if (PauseManager.instance.gameIsPaused == false) {
 
 
-            // The step is forced to 0.018 regardless of frame rate, so speed is per frame, not per
-            // second: at 60 fps this is about 1.08 units of step per second of play.
             float newTime = Time.deltaTime;
 
-            if (newTime != 0.018f) {
-                newTime = 0.018f;
-            }
 
             if (isActive) {
 
@@ -144,7 +139,7 @@ public class GreenSkullFly : MonoBehaviour {
                         }
 
                         //Allows it to move like a wave
-                        elapsedTime += .0150f;
+                        elapsedTime += .0150f * newTime / 0.018f;
  
                         pos -= transform.right * newTime * (transform.localScale.x * flySpeed);
                         // The horizontal part of this result is overwritten below; only the wave

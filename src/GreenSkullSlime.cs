@@ -44,11 +44,6 @@ public class GreenSkullSlime : MonoBehaviour
 				
 				float DT = Time.deltaTime;
 				
-				// The timestep is always fixed at 0.018, so movement speed depends on the frame
-				// rate.
-				if (DT != 0.018f) {
-					DT = 0.018f;	
-				}
 				
 				if (controller2D.collisions.left || controller2D.collisions.right) {
 				 	transform.localScale = new Vector3 (transform.localScale.x *-1, transform.localScale.y, 1);

@@ -424,9 +424,6 @@ public class HandBoss : MonoBehaviour {
             else if (isAttacking == false) {
                 float newTime = Time.deltaTime;
 
-                if (newTime != 0.018f) {
-                    newTime = 0.018f;
-                }
 
                 if (_enemyHealthManager.isHurt) {
                     _splineMove.Stop();
@@ -448,7 +445,7 @@ public class HandBoss : MonoBehaviour {
                     transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
                 }
 
-                elapsedTime += 0.005f;
+                elapsedTime += 0.005f * newTime / 0.018f;
                 float yValue = transform.up.y * Mathf.Sin(elapsedTime * frequency) * magnitude;
                 velocity.y = yValue - 0;
                 velocity.x = -(transform.localScale.x * walkingSpeed);

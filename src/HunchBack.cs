@@ -102,9 +102,6 @@ public class HunchBack : MonoBehaviour {
 
                 float newTime = Time.deltaTime;
 
-                if (newTime != 0.018f) {
-                    newTime = 0.018f;
-                }
 
 
                 if (controller2D.collisions.below) {

@@ -56,11 +56,6 @@ public class LavaBall : MonoBehaviour {
 
             float newTime = Time.deltaTime;
 
-            // Only short frames are raised to 0.018; longer frames keep their real step, unlike
-            // the other enemies.
-            if (newTime < 0.018f) {
-                newTime = 0.018f;
-            }
 
 
             if (isActive) {

@@ -116,7 +116,6 @@ public class LavaPlatform : MonoBehaviour
         {
 
             float deltaTime = Time.deltaTime;
-            if (deltaTime != 0.018f) { deltaTime = 0.018f; }
 
             UpdateRaycastOrigins();
 

@@ -91,12 +91,6 @@ public class LevelFinishOrb : MonoBehaviour {
         if (SavedGameData.instance.IsBossRush)
         {
             float delta = Time.deltaTime;
-            // The step is always 0.018 regardless of frame time, so fall speed follows the frame
-            // rate.
-            if (delta != 0.018f)
-            {
-                delta = .018f;
-            }
             // Gravity accumulates only after OrbAppear has been called.
             if (OrbDidAppear)
             {

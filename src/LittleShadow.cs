@@ -72,9 +72,6 @@ public class LittleShadow : MonoBehaviour
         if (!PauseManager.instance.gameIsPaused && isActive)
         {
             float deltaTime = Time.deltaTime;
-            // Fixed step: gravity -24 lowers velocity.y by 0.432 per frame, so a jump of 12 peaks
-            // after about 28 frames.
-            if (deltaTime != 0.018f) { deltaTime = 0.018f; }
 
             if (_controller2D.collisions.left || _controller2D.collisions.right)
             {

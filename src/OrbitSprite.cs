@@ -61,13 +61,9 @@ public class OrbitSprite : MonoBehaviour
 
     void Update()
     {
-        // This is checked because the fixed step would keep turning even when the time scale is 0.
         if (!PauseManager.instance.gameIsPaused)
         {
             float deltaTime = Time.deltaTime;
-            // Fixed step, so with speed 3 it turns 0.054 degrees per frame whatever the frame
-            // rate.
-            if (deltaTime != 0.018f) { deltaTime = 0.018f; }
             transform.Rotate(0f, 0f, deltaTime * speed);
         }
     }

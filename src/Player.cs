@@ -1092,11 +1092,6 @@ public class Player : MonoBehaviour
 
 			float deltaTime = Time.deltaTime;
 
-			// The step is floored at 0.018 seconds, so on frames faster than about 55 fps the
-			// player moves and falls further per real second than on slower frames.
-			if (deltaTime < 0.018f) {
-				deltaTime = 0.018f;
-			}
 
 
 
@@ -1340,11 +1335,6 @@ public class Player : MonoBehaviour
 				isJumping = false;
 				deltaTime = Time.deltaTime;
 
-				// During a room transition the step is fixed at 0.018 seconds whatever the frame
-				// time, so the scripted walk or climb covers the same distance on every frame.
-				if (deltaTime != 0.018f) {
-					deltaTime = 0.018f;
-				}
 
 				if (!goingDown) {
 					_controller2D.Move (velocity * deltaTime);

@@ -200,10 +200,6 @@ public class PlayerSaw : MonoBehaviour {
 	
 	void Update () {
 		float dt = Time.deltaTime;
-		// Each frame always moves velocity * 0.018, whatever the frame time; at speed 3 that is
-		// 0.054 units.
-		if (dt!= 0.018f)
-			dt = 0.018f;
 		float dist =Vector3.Distance(transform.position , _player.transform.position);
 		if (dist>16)
 		{

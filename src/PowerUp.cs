@@ -179,12 +179,6 @@ using UnityEngine;
                 if (isActive)
                     {
                         float deltaTime = Time.deltaTime;
-                        // The step is pinned at 0.018 seconds whatever the frame time, so the fall
-                        // speed depends on frame rate rather than real time.
-                        if (deltaTime != .018f)
-                            {
-                                deltaTime = .018f;
-                            }
                         velocity.y += gravity * deltaTime;
                         // Velocity is cleared once grounded so gravity does not keep building
                         // while resting.

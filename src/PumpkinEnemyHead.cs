@@ -110,11 +110,6 @@ public class PumpkinEnemyHead : MonoBehaviour {
             if(isActive){
                 float fixedDelta = Time.deltaTime;
         
-                // Every frame advances by a fixed 0.018 s whatever Time.deltaTime is, so at 13
-                // units/s the head rises 0.234 each frame.
-                if(fixedDelta != 0.018f){
-                    fixedDelta = 0.018f;
-                }
  
                 velocity.y += gravity * fixedDelta;
                 transform.Translate(velocity * fixedDelta);

@@ -92,8 +92,7 @@ public class PumpkinKnight : MonoBehaviour {
     {
         PoolManager.instance.CreatePool(LavaBall, 5);
         walkingSpeed = XaxisSpeed;
-        // With the defaults this is -6 / 0.25 = -24. Applied at 0.018 s per frame, it adds -0.432
-        // to velocity.y each frame.
+        // With the defaults this is -6 / 0.25 = -24. It adds -24 to velocity.y each second.
         gravity = -(2 * GravityForce) / Mathf.Pow(timeToJumpApex, 2);
         // Both bars start empty and hidden; ActivateDelay reveals and fills them.
         if (!SavedGameData.instance.IsBossRush)
@@ -552,12 +551,6 @@ public class PumpkinKnight : MonoBehaviour {
             distance = Vector3.Distance(this.transform.position, _player.transform.position);
             float fixedDelta = Time.deltaTime;
 
-            // Every frame uses a fixed 0.018 s step whatever Time.deltaTime is, so distance per
-            // frame is constant: 5 units/s moves 0.09 each frame.
-            if (fixedDelta != 0.018f)
-            {
-                fixedDelta = 0.018f;
-            }
 
             // While hurt and not attacking, the scale is set opposite to FacePlayer, so the walk
             // step below carries him away from the player.

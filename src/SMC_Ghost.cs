@@ -90,10 +90,6 @@ public class SMC_Ghost : MonoBehaviour
             #region Variables
             float deltaTime = Time.deltaTime;
 
-            if (deltaTime < 0.018f)
-            {
-                deltaTime = 0.018f;
-            }
 
 
             if (isActive)
@@ -111,13 +107,12 @@ public class SMC_Ghost : MonoBehaviour
                 }
 
 
-                // Phase advances by a fixed 0.015 per frame. With frequency 20 that is 0.3 rad, so
-                // one full wave takes about 21 frames with an amplitude of magnitude.
-                elapsedTime += 0.015f;
+                // Phase advances 0.015 per 0.018 s. With frequency 20 that is 0.3 rad, so one full
+                // wave takes about 0.38 s with an amplitude of magnitude.
+                elapsedTime += 0.015f * deltaTime / 0.018f;
 
                 #region movement
-                    // localScale.x of 1 moves along -right; MoveSpeed 5 at the 0.018 floor covers
-                    // at least 0.09 per frame.
+                    // localScale.x of 1 moves along -right at MoveSpeed units per second.
                     pos -= transform.right * deltaTime * (transform.localScale.x * MoveSpeed);
                     // The wave is added to the base point rather than to pos, so it never
                     // accumulates.

@@ -127,17 +127,7 @@ public class SkullArcher : MonoBehaviour
             {
                 float distance = Vector3.Distance(transform.position, _player.transform.position);
 
-                // deltaTime always ends up as 0.018 here, so every step is the same size whatever
-                // the frame rate.
                 float deltaTime = Time.deltaTime;
-
-                if (deltaTime == 0.018f)
-                {
-                }
-                else
-                {
-                    deltaTime = 0.018f;
-                }
 
                 if (controller2D.collisions.left || controller2D.collisions.right)
                 {

@@ -174,11 +174,6 @@ public class SmashBlock : MonoBehaviour
 
                 float deltaTime = Time.deltaTime;
 
-                // Frame time is floored at 0.018; longer frames pass through unchanged.
-                if (deltaTime < 0.018f)
-                {
-                    deltaTime = 0.018f;
-                }
 
                 #region Variables Changes
                 if (didAttack)

@@ -99,12 +99,6 @@ public class SpikeKnight : MonoBehaviour {
             {
                 float targetDistance = Vector3.Distance(transform.position, _player.transform.position);
                 var deltaTime = Time.deltaTime;
-                // Movement always uses a fixed 0.018 step, so speed is tied to frame rate, not
-                // real time.
-                if (deltaTime != 0.018f)
-                {
-                    deltaTime = 0.018f;
-                }
                 // The axe follows the knight's position each frame.
                 KnightsWeapon.transform.position = transform.position;
 

@@ -133,10 +133,6 @@ public class WallCrawler : MonoBehaviour {
 
                 // Move
                 float deltaTime = Time.deltaTime;
-                // Movement uses a fixed 0.018 step per frame rather than real frame time. Speed
-                // therefore depends on frame rate: at 60 fps, with speed 1, it covers about 1.08
-                // units per second.
-                if (deltaTime != 0.018f) deltaTime = 0.018f;
 
                 // Velocity is always along local x, and its sign comes from facing. The ray's
                 // direction only decides whether to move or to turn.

@@ -933,10 +933,6 @@ public class WolfBeast : MonoBehaviour
 
 
             float deltaTime = Time.deltaTime;
-            // Like the crawler, the boss steps a fixed 0.018 each frame, so motion and gravity
-            // scale with frame rate.
-            if (deltaTime != 0.018f)
-                deltaTime = 0.018f;
 
             if (_enemyHealthManager.isHurt)
             {

@@ -108,11 +108,6 @@ public class Zombie : MonoBehaviour {
         if (!PauseManager.instance.gameIsPaused && isActive == true)
         {
             float fixedDelta = Time.deltaTime;
-            // Movement always steps by 0.018 seconds, whatever the real frame time.
-            if (fixedDelta != .018f)
-            {
-                fixedDelta = .018f;
-            }
 
             if (controller2D.collisions.left || controller2D.collisions.right)
             {

@@ -657,12 +657,6 @@ public class ZombieBoss : MonoBehaviour {
         if (!PauseManager.instance.gameIsPaused && isActive) 
         {
             float myDeltaTime = Time.deltaTime;
-            // Motion always uses a fixed 0.018 step. At 60 fps a velocity of 10 covers 10.8 units
-            // per second, and at 30 fps it covers 5.4.
-            if (myDeltaTime != 0.018f) 
-            {
-                myDeltaTime = 0.018f;
-            }
 
             // The bar is redrawn on every frame that the health manager reports isHurt.
             if (_enemyHealthManager.isHurt)
@@ -732,9 +726,9 @@ public class ZombieBoss : MonoBehaviour {
                     transform.localScale = new Vector3 (-transform.localScale.x,transform.localScale.y, transform.localScale.z);
                 }
 
-                // The phase advances 0.005 per frame, so with frequency 20 one bob lasts about 63
-                // frames. With magnitude 0.5 the vertical velocity peaks at 0.5.
-                elapsedTime += 0.005f;
+                // The phase advances 0.005 per 0.018 s, so with frequency 20 one bob lasts about
+                // 1.1 s. With magnitude 0.5 the vertical velocity peaks at 0.5.
+                elapsedTime += 0.005f * myDeltaTime / 0.018f;
                 float newY = transform.up.y * Mathf.Sin (elapsedTime * frequency) * magnitude;
                 velocity.y = newY;
 
@@ -785,7 +779,7 @@ public class ZombieBoss : MonoBehaviour {
                 StartCoroutine (AttackFour());
             }
 
-            // Only the height returns to the start y, at 7 × 0.018 = 0.126 units per frame.
+            // Only the height returns to the start y, at 7 units per second.
             if (returnToCenter) 
             {
                 transform.position = Vector3.MoveTowards (transform.position, new Vector2(transform.position.x, StartingPosition.y), 7 * myDeltaTime);

@@ -104,7 +104,7 @@ public class Boss2Tests : GameTest
             min = Mathf.Min(min, knight.transform.position.x);
             max = Mathf.Max(max, knight.transform.position.x);
             return State(knight) > 1;
-        }, 15));
+        }, 17));
         Assert.True(min < -8 && max > 8);
         Hold(1);
         Assert.True(Host.RunUntil(() => Player.transform.position.y < 1, 3));

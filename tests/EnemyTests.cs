@@ -201,8 +201,8 @@ public class EnemyTests : GameTest
         Assert.True(Host.RunUntil(() => State(bibBob) == 1, 1));
         float x = bibBob.transform.position.x, away = lookingAway.transform.position.x;
         Host.Run(0.25f);
-        Assert.Equal(x - 1.35f, bibBob.transform.position.x, 0.01f);
-        Assert.Equal(away + 0.27f, lookingAway.transform.position.x, 0.01f);
+        Assert.Equal(x - 1.25f, bibBob.transform.position.x, 0.01f);
+        Assert.Equal(away + 0.25f, lookingAway.transform.position.x, 0.01f);
         Assert.Equal(0, State(lookingAway));
         Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 1));
 

@@ -164,7 +164,7 @@ public class FlyerTests : GameTest
         Find<CheckLevelBounds>().StartingRoom();
         Host.Run(1.1f);
         Assert.Equal(1, State(head));
-        Assert.InRange(head.transform.position.y, P.y - 0.5f, P.y + 0.5f);
+        Assert.InRange(head.transform.position.y, P.y + 0.5f, P.y + 1);
         Assert.True(Hurt(2));
         Assert.True(Host.RunUntil(() => !head.gameObject.activeSelf, 3));
         Assert.Equal(start, head.transform.position);

@@ -214,7 +214,7 @@ public class HazardTests : GameTest
         Assert.True(Standing(player));
         float x = player.transform.position.x;
         Host.Run(0.1f);
-        Assert.Equal(x + way * 0.54f, player.transform.position.x, 2);
+        Assert.Equal(x + way * 0.5f, player.transform.position.x, 2);
 
         Assert.True(Host.RunUntil(() => !player.onMovingTile, 2));
         Assert.True(Mathf.Abs(player.transform.position.x - box.bounds.center.x) > 1.5f);
@@ -315,7 +315,7 @@ public class HazardTests : GameTest
         Assert.Equal(3, orbit.transform.childCount);
 
         Host.Run(1);
-        Assert.Equal(60 * 0.018f * 100, orbit.transform.eulerAngles.z, 1);
+        Assert.Equal(100, orbit.transform.eulerAngles.z, 1);
         Assert.Equal(radius, Vector3.Distance(saw.position, orbit.transform.position), 3);
         Assert.True(saw.position.y > 4);
         Assert.Equal(360 - 120, saw.localEulerAngles.z, 0);
