@@ -41,6 +41,8 @@ public class BetterSoundManager : MonoBehaviour {
     {
       if (clip != null)
       {
+          // A fade still running from an earlier null clip would lower the new music too.
+          StopAllCoroutines();
           musicSource.Stop();
           musicSource.clip = clip;
           musicSource.volume = masterMusicVolume;

@@ -64,4 +64,10 @@ public class SliderController : MonoBehaviour {
         delayBleep = false;
     }
 
+    // Closing the menu stops delayTheBleep before it clears the flag, so it is cleared here.
+    void OnDisable()
+    {
+        delayBleep = false;
+    }
+
 }

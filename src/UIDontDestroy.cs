@@ -1,10 +1,21 @@
 using UnityEngine;
 
 public class UIDontDestroy : MonoBehaviour {
+    static UIDontDestroy instance;
+
     /// <summary>
-    /// Keeps this UI alive across scene loads.
+    /// Keeps the first copy of this UI alive across scene loads; a copy built when its scene is
+    /// loaded again destroys itself, so the UI is never duplicated.
     /// </summary>
     void Awake () {
-        DontDestroyOnLoad(gameObject);
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
     }
 }

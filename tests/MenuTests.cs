@@ -31,6 +31,17 @@ public class MenuTests : GameTest
         Assert.Equal(3, ReSpawnManager.instance.Lives);
     }
 
+    [Fact]
+    public void ReturningToTheMenuKeepsOneUI()
+    {
+        Load("StartMenu");
+        SceneManagerLoad("1");
+        SceneManagerLoad("StartMenu");
+        SceneManagerLoad("StartMenu");
+        Assert.Single(Object.FindObjectsOfType<UIDontDestroy>());
+        NoScriptErrors();
+    }
+
     static void SceneManagerLoad(string scene)
     {
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
@@ -245,6 +256,14 @@ public class MenuTests : GameTest
         Assert.InRange(sound.musicSource.volume, 0.4f, 0.6f);
         Host.Run(1.1f);
         Assert.True(sound.musicSource.volume <= 0);
+
+        // New music set while a fade runs plays at full volume; the fade ends there.
+        sound.ChangeMusicClip(Scenes.Clip("Other"));
+        sound.ChangeMusicClip(null);
+        Host.Run(0.5f);
+        sound.ChangeMusicClip(Scenes.Clip("MenuMusic"));
+        Host.Run(1f);
+        Assert.Equal(sound.masterMusicVolume, sound.musicSource.volume);
 
         sound.PlaySoundFx(Scenes.Clip("Boom"));
         Assert.Equal("Boom", sound.effectsSource.Played.Last().name);
