@@ -243,6 +243,18 @@ public class HazardTests : GameTest
     }
 
     [Fact]
+    public void AMovingPlatformPushesAPlayerItMeetsSideOn()
+    {
+        RepeatingPlatforms platform = null;
+        var player = Room(() => platform = Scenes.MovingPlatform(new Vector3(4, 1, 0), PlatfromMoveDirection.Left));
+        Host.Run(1f);
+        float platformLeft = platform.GetComponent<BoxCollider2D>().bounds.min.x;
+        Assert.True(platformLeft < 1);
+        Assert.InRange(platformLeft - player.GetComponent<BoxCollider2D>().bounds.max.x, -0.001f, 0.05f);
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void PlatformSpawnerSendsItsPlatformsOutAndRefillsThePoolEverySpawnDelay()
     {
         PlatformSpawner spawner = null;
