@@ -139,8 +139,9 @@ public class UnityAds : MonoBehaviour {
     {
         AdisReadyToPlay = false;
         Advertisement.Initialize("rewardedVideo");
-        //check if ad ready       
-        while (!Advertisement.isInitialized || !Advertisement.IsReady())
+        float startTime = Time.timeSinceLevelLoad;
+        //check if ad ready; after 10 s without one (no network) it is shown anyway and reports Failed
+        while ((!Advertisement.isInitialized || !Advertisement.IsReady()) && Time.timeSinceLevelLoad - startTime <= 10)
         {
             print("NO VIDEO");
             yield return new WaitForSeconds(0.5f);
@@ -186,19 +187,30 @@ public class UnityAds : MonoBehaviour {
                         {
                             _player = FindObjectOfType<Player>();
                         }
+                        _player.StartGameAfterAd();
                     }
-                    _player.StartGameAfterAd();
                 }
                 break;
-            // A skipped or failed ad gives 3 lives but returns the player to the default position.
+            // A skipped or failed ad gives 3 lives but returns the player to the default position; on
+            // the home menu, where there is no player, it only hides the image as a finished one does.
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                if (StartOfGame)
+                {
+                    myImage.enabled = false;
+                    break;
+                }
                 ReSpawnManager.instance.currentCheckPoint = ReSpawnManager.instance.defultPosition;
                 ReSpawnManager.instance.Lives = 3;
                 _player.StartGameAfterAd();
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                if (StartOfGame)
+                {
+                    myImage.enabled = false;
+                    break;
+                }
                 ReSpawnManager.instance.currentCheckPoint = ReSpawnManager.instance.defultPosition;
                 ReSpawnManager.instance.Lives = 3;
                 _player.StartGameAfterAd();

@@ -57,6 +57,17 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
+    public void ASkippedMenuAdIsPutAwayWithoutError()
+    {
+        Advertisement.NextResult = ShowResult.Skipped;
+        VisitMenu();
+        FinishALevel();
+        Assert.Contains("The ad was skipped before reaching the end.", Host.Log);
+        Assert.False(Find<UnityAds>().GetComponent<Image>().enabled);
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void WithNoNetworkTheMenuShowsTheNoConnectionPanelAfterTenSeconds()
     {
         VisitMenu();
@@ -132,6 +143,21 @@ public class ServiceTests : GameTest
         Assert.Equal(ReSpawnManager.instance.currentCheckPoint.x, Find<Player>().transform.position.x);
         Assert.Equal(button == "YesButton", Host.Log.Any(l => l.StartsWith("The ad was")));
         NoScriptErrors();
+    }
+
+    [Fact]
+    public void AnExtraLifeAdThatNeverComesReadyFailsAfterTenSecondsAndRestartsWithThreeLives()
+    {
+        DieOnTheLastLife();
+        Advertisement.Ready = false;   // the network went since the level began
+        var player = Find<Player>();
+        Press("YesButton");
+        Host.Run(9.5f);
+        Assert.Equal(player, Find<Player>());
+        Assert.True(Host.RunUntil(() => Find<Player>() != null && Find<Player>() != player, 1));
+        Assert.Equal(3, ReSpawnManager.instance.Lives);
+        Assert.Equal(ReSpawnManager.instance.defultPosition, ReSpawnManager.instance.currentCheckPoint);
+        Assert.Equal(new[] { "Error: The ad failed to be shown." }, Host.Errors);
     }
 
     [Fact]
