@@ -56,7 +56,7 @@ public class OrbitSprite : MonoBehaviour
 
     void OnDisable()
     {
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 
     void Update()

@@ -52,7 +52,7 @@ public class SpikeTile : MonoBehaviour {
                 if (transform.localRotation.z != 0)
                 {
                     penSymbol.transform.position = new Vector2(transform.position.x, transform.position.y + offset);
-                    penSymbol.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    penSymbol.transform.rotation = Quaternion.identity;
                 }
                 else
                 {
