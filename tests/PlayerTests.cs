@@ -6,7 +6,7 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-    const float Frame = 0.02f;   // longer than the player's 0.018 s floor, so speeds read per second
+    const float Frame = 0.02f;
     Player player;
     Controller2D Body => player.GetComponent<Controller2D>();
     float X => player.transform.position.x;
@@ -74,6 +74,25 @@ public class PlayerTests : GameTest
         float y = Y;
         Host.Step(Frame);
         Assert.Equal(-18f * Frame, Y - y, 3);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void AtShortFrames_TheRunAndTheCappedFallCoverSpeedTimesTime()
+    {
+        const float Short = 1 / 120f;
+        Level1();
+        Input.SetAxis("Horizontal", 1);
+        float x0 = X;
+        Host.Run(1f, Short);
+        Assert.Equal(player.moveSpeed, X - x0, 2);
+        Input.SetAxis("Horizontal", 0);
+
+        player.transform.position = new Vector3(X, 60, 0);
+        Host.Run(2f, Short);
+        float y = Y;
+        Host.Run(0.5f, Short);
+        Assert.Equal(-18f * 0.5f, Y - y, 2);
         NoScriptErrors();
     }
 
