@@ -426,6 +426,7 @@ public class ZombieBoss : MonoBehaviour {
         yield return new WaitForSeconds (0.4f);
         returnToCenter = true;
         velocity = Vector2.zero;
+        canMove = false;
         myTrail.DisableTrail();
         anim.SetInteger("State", 0);
         yield return new WaitForSeconds (0.9f);

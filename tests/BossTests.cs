@@ -235,20 +235,31 @@ public class BossTests : GameTest
         // Floating left to the wall, it turns and takes its volley there.
         Assert.True(Host.RunUntil(() => Active("ZombieEnergyBall(Clone)"), 4));
         Assert.Equal(new Vector3(6, 7, 0), boss.transform.position);
-        // The dash: steered at the player's height, then four times its speed with its trail.
+        // The dash: steered at the player's height, then four times its speed with its trail for 0.4 s; it
+        // holds where the dash ended until it is back to its speed.
         Assert.True(Host.RunUntil(() => zombieBoss.walkingSpeed == 12, 10));
-        Assert.True(boss.GetComponent<SpriteTrail>().TrailEnabled);
-        // Back to its speed, it floats off the wall; hit from behind it turns back, and at the wall it blinks up.
-        Assert.True(Host.RunUntil(() => zombieBoss.walkingSpeed == 3, 2));
-        Hit();
-        AssertBar(2 / 3f);
-        Assert.True(Host.RunUntil(() => boss.transform.position.y == 8, 1));
-        // Summoned zombies, then the teleport to the far side and its dash.
+        var trail = boss.GetComponent<SpriteTrail>();
+        float x = boss.transform.position.x;
+        Assert.True(Host.RunUntil(() => !trail.TrailEnabled, 0.5f));
+        float end = boss.transform.position.x;
+        Assert.Equal(4.8f, Math.Abs(end - x), 1);
+        Assert.True(Host.RunUntil(() => zombieBoss.walkingSpeed == 3, 1));
+        Assert.Equal(end, boss.transform.position.x, 3);
+        // Summoned zombies; the player walks into the left corner; the teleport to its side and the dash at it,
+        // into the wall.
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Zombie>().Length == 2, 10));
+        Input.SetAxis("Horizontal", -1);
+        Host.Run(1);
+        Input.SetAxis("Horizontal", 0);
         Assert.True(Host.RunUntil(() => !sprite.enabled, 10));
         Assert.True(Host.RunUntil(() => sprite.enabled, 1));
-        Assert.Equal(7, Math.Abs(boss.transform.position.x - 6), 3);
+        Assert.Equal(-1, boss.transform.position.x, 3);
         Assert.True(Host.RunUntil(() => zombieBoss.walkingSpeed == 12, 2));
+        // Back to its speed at the wall, hit from the room's side it turns back, and at the wall it blinks up.
+        Assert.True(Host.RunUntil(() => zombieBoss.walkingSpeed == 3, 2));
+        Hit(1);
+        AssertBar(2 / 3f);
+        Assert.True(Host.RunUntil(() => boss.transform.position.y == 8, 1));
         // The next summons are the heads.
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ZombieHead>().Length == 2, 40));
         Kill();
