@@ -315,6 +315,8 @@ public class DrAqula : MonoBehaviour
         attackPhase = 0;
         isActive = false;
         isAttacking = false;
+        canAttack = true;
+        wasHit = false;
         canMove = false;
 
         if (anim.gameObject.activeSelf == true)
@@ -469,6 +471,8 @@ public class DrAqula : MonoBehaviour
         dashSpeed = false;
         anim.SetInteger("State", (int)CurrentAttack.Fly);
 
+        newPos = new Vector3(StartingPosition.x, StartingPosition.y, 0f);
+        StartCoroutine(MoveOverSpeed(gameObject, newPos, 8));
 
         yield return new WaitForSeconds(1);
         canMove = true;

@@ -158,6 +158,25 @@ public class BossTests : GameTest
     }
 
     [Fact]
+    public void DrAqulaFliesBackFromItsAcidAttack_AndHiddenMidAttackThenShownAgainAttacksOn()
+    {
+        Intro("AqulaRoom", "DrAqula", 1); // the acid comes first
+        Player.GodMode = true;
+        var beaker = GameObject.Find("Beakers").GetComponentInChildren<Animator>();
+        Assert.True(Host.RunUntil(() => beaker.GetInteger("State") == 1, 6));
+        Assert.Equal(8, boss.transform.position.y, 3);
+        Assert.True(Host.RunUntil(() => boss.transform.position == new Vector3(6, 2, 0), 3));
+        // The next attack lifts it; hidden as it starts and shown again, it plays its intro and attacks again.
+        Assert.True(Host.RunUntil(() => boss.transform.position.y > 2.3f, 10));
+        boss.SetActive(false);
+        boss.SetActive(true);
+        Assert.True(Host.RunUntil(() => Player.DisablePlayerMovement, 2));
+        Assert.True(Host.RunUntil(() => !Player.DisablePlayerMovement, 2));
+        Assert.True(Host.RunUntil(() => boss.transform.position.y > 2.6f, 10));
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void TheAcidRisesByItsDistanceHoldsAndDropsBackFast()
     {
         UnityEngine.Random.InitState(14); // the boss's own acid comes last
