@@ -220,9 +220,8 @@ public class GhostBoss : MonoBehaviour {
                 UpdateHealthBar();
               
             }
-            // Forces rotation to an all-zero quaternion every frame regardless of what the spline
-            // mover set.
-            transform.rotation = new Quaternion(0, 0, 0, 0);
+            // Forces rotation to the identity every frame regardless of what the spline mover set.
+            transform.rotation = Quaternion.identity;
             if (!isAttacking)
             {
 

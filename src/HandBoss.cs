@@ -406,7 +406,7 @@ public class HandBoss : MonoBehaviour {
 
     void Update() {
         // Rotation is reset every frame, which cancels any rotation applied by the spline mover.
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         if (PauseManager.instance.gameIsPaused == false) {
 
             if (_enemyHealthManager.isHurt) {
@@ -419,6 +419,9 @@ public class HandBoss : MonoBehaviour {
                 if (_leftBigHand.gameObject.activeInHierarchy == false && _rightBigHand.gameObject.activeInHierarchy == false) {
                     bothHandsAround = false;
                     StopAllCoroutines();
+                    isAttacking = false;
+                    _splineMove.Stop();
+                    myTrail.DisableTrail();
                 }
             }
             else if (isAttacking == false) {

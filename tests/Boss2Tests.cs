@@ -202,6 +202,40 @@ public class Boss2Tests : GameTest
     }
 
     [Fact]
+    public void HandBossLosingBothHandsInItsIntroWanders_AtOneSpeedAndBobRateWhateverTheFrameLength()
+    {
+        Load("HandRoom");
+        var boss = Hidden<HandBoss>();
+        var left = GameObject.Find("LeftHand");
+        var right = GameObject.Find("RightHand");
+        Assert.True(Host.RunUntil(() => boss.gameObject.activeSelf, 0.2f));
+        Host.Run(1.1f); // the intro: it has come down among its hands
+        Hit(left.transform, 2);
+        Hit(right.transform, 2);
+        Assert.True(Host.RunUntil(() => !left.activeSelf && !right.activeSelf, 1.5f));
+        Host.Run(0.5f);
+        // It wanders at 6 a second (speed 2 at its size 3), bobbing once each 1.13 s (0.005 of phase per 0.018 s).
+        foreach (float frame in new[] { 1 / 30f, 1 / 120f })
+        {
+            Assert.True(Host.RunUntil(() => Mathf.Abs(boss.transform.position.x) < 2, 4));
+            float x = boss.transform.position.x, y = boss.transform.position.y, dy = 0;
+            Host.Run(0.5f, frame);
+            Assert.Equal(3, Mathf.Abs(boss.transform.position.x - x), 1);
+            int turns = 0;
+            Host.RunUntil(() =>
+            {
+                float d = boss.transform.position.y - y;
+                if (d * dy < 0) turns++;
+                if (d != 0) dy = d;
+                y = boss.transform.position.y;
+                return false;
+            }, 3.39f, frame);
+            Assert.InRange(turns, 5, 7); // three bobs
+        }
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void GhostBossRisesFillsItsBar_ThenFliesEachPathOnceBackToStartBobbingBetween_AndItsDeathShowsTheOrb()
     {
         Load("GhostRoom");
