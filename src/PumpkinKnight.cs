@@ -209,6 +209,8 @@ public class PumpkinKnight : MonoBehaviour {
         isActive = false;
         anim.SetInteger("State", 0);
         isAttacking = false;
+        trackPlayer = false;
+        wasHit = false;
         canMove = false;
         canAttack = false;
     

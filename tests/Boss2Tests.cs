@@ -98,6 +98,14 @@ public class Boss2Tests : GameTest
         Player.transform.position = new Vector3(-7, 8, 0); // up on the ledge
         var knight = Hidden<PumpkinKnight>();
         Host.Run(3.5f);
+        // It walks 2 a second, whatever the frame length.
+        foreach (float frame in new[] { 1 / 30f, 1 / 120f })
+        {
+            Assert.True(Host.RunUntil(() => Mathf.Abs(knight.transform.position.x) < 4, 8));
+            float x = knight.transform.position.x;
+            Host.Run(0.5f, frame);
+            Assert.Equal(1, Mathf.Abs(knight.transform.position.x - x), 2);
+        }
         float min = 99, max = -99;
         Assert.False(Host.RunUntil(() =>
         {
