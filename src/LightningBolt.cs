@@ -42,7 +42,7 @@ public class LightningBolt : MonoBehaviour {
                     float offSet = (sizeOfSprite - padding) * i;
                     GameObject rocketclone = Instantiate(ChainLink);
                     rocketclone.transform.parent = gameObject.transform;
-                    rocketclone.transform.localPosition = new Vector2(0, transform.localPosition.y - offSet);
+                    rocketclone.transform.localPosition = new Vector2(0, -offSet);
                     rocketclone.SetActive(true);
                     boltsList.Add(rocketclone);
                 }
@@ -104,12 +104,13 @@ public class LightningBolt : MonoBehaviour {
 
     /// <summary>
     /// Returns the waypoint at the cursor, then advances it. The cursor starts at 1, so index 0
-    /// comes back only after the last waypoint.
+    /// comes back only after the last waypoint; with no waypoint there the bolt stays put.
     /// </summary>
     public Vector3 ChangePositionsZ(int nextPos){
 
-       Vector3 newPos = new Vector3(0, 0, 0);
-       newPos = globalWaypoints[nextPosInList];
+       Vector3 newPos = transform.localPosition;
+       if (nextPosInList < globalWaypoints.Length)
+           newPos = globalWaypoints[nextPosInList];
        
 
         nextPosInList++;

@@ -177,6 +177,19 @@ public class BossTests : GameTest
     }
 
     [Fact]
+    public void ABoltPlacedHigherHangsItsChainFromItself_AsTheBoltsAtZeroHeightDo()
+    {
+        Load("AqulaRoom");
+        var bolt = Find<LightningController>()._lightningBoltParent[0]; // its 8 links built at local height 0
+        var copy = UnityEngine.Object.Instantiate(bolt.gameObject, new Vector3(3, 9, 0), Quaternion.identity).transform;
+        copy.gameObject.SetActive(true); // builds 8 more links at its own local height 9
+        Assert.Equal(16, copy.childCount);
+        for (int i = 0; i < 8; i++) Assert.Equal(copy.GetChild(i).localPosition, copy.GetChild(8 + i).localPosition);
+        Assert.Equal(9 - 7 * 0.72f, copy.GetChild(15).position.y, 3);
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void TheAcidRisesByItsDistanceHoldsAndDropsBackFast()
     {
         UnityEngine.Random.InitState(14); // the boss's own acid comes last
