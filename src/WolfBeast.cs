@@ -298,7 +298,7 @@ public class WolfBeast : MonoBehaviour
         }
 
         // The finish orb appears only when the boss is disabled at zero health, outside boss rush.
-        if(_enemyHealthManager.CurrentenemyHealth <= 0 && SavedGameData.instance.IsBossRush == false && _levelFinisheOrb !=  null)
+        if(_enemyHealthManager.CurrentenemyHealth <= 0 && (SavedGameData.instance == null || SavedGameData.instance.IsBossRush == false) && _levelFinisheOrb !=  null)
         {
             _levelFinisheOrb.gameObject.SetActive(true);
         }
@@ -944,8 +944,8 @@ public class WolfBeast : MonoBehaviour
                     StartCoroutine(WasHitCoolDown());
                 }
 
-                // A hurt boss that is grounded and not attacking turns its sprite to face the
-                // player.
+                // A hurt boss that is grounded and not attacking turns away from the player, so it
+                // walks off toward a wall.
                 if (!isAttacking && _controler2D.collisions.below)
                 {
                     if (_player.transform.position.x < transform.position.x)

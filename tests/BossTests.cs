@@ -258,6 +258,17 @@ public class BossTests : GameTest
     }
 
     [Fact]
+    public void TheWolfKilledWithNoSavedGameShowsTheOrbAndStopsCleanly()
+    {
+        Intro("WolfRoom", "WolfBeast", 1);
+        SavedGameData.instance = null;
+        Kill();
+        Assert.NotNull(Find<LevelFinishOrb>());
+        Assert.Equal(0, boss.GetComponent<Animator>().GetInteger("State"));
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void TheZombieBossFloatsAttacksAtWallsDodgesAfterAHitAndTakesItsMinionsWhenItDies()
     {
         Intro("ZombieRoom", "ZombieBoss", 1);
