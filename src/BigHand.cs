@@ -134,16 +134,15 @@ public class BigHand : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each attack first returns to the start, which takes HandSpeed seconds, and then starts the
-    /// slam after only 1 second. With the default HandSpeed of 3, both moves overlap for about 2
-    /// seconds.
+    /// Each attack first returns to the start, which takes HandSpeed seconds, and starts the slam
+    /// once it is there.
     /// </summary>
     public IEnumerator LeftHandAttack1() {
         yield return new WaitForSeconds(0.5f);
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         // attackPhase cycles 0 → 1 → 2 → 0 across calls, shared by every attack method on this
         // hand, so the target depends on how many attacks came before.
@@ -168,7 +167,7 @@ public class BigHand : MonoBehaviour {
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         if (attackPhase == 0) {
             attackPhase = 1;
@@ -190,7 +189,7 @@ public class BigHand : MonoBehaviour {
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         if (attackPhase == 0) {
             attackPhase = 1;
@@ -212,7 +211,7 @@ public class BigHand : MonoBehaviour {
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         if (attackPhase == 0) {
             attackPhase = 1;
@@ -234,7 +233,7 @@ public class BigHand : MonoBehaviour {
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         if (attackPhase == 0) {
             attackPhase = 1;
@@ -256,7 +255,7 @@ public class BigHand : MonoBehaviour {
 
         StartCoroutine(MoveOverSeconds(gameObject, new Vector3(StartingPosition.x, StartingPosition.y, 0), HandSpeed));
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(HandSpeed);
 
         if (attackPhase == 0) {
             attackPhase = 1;
