@@ -59,7 +59,7 @@ public class StonePillar : MonoBehaviour {
     {
         // The last argument passes the facing to the projectile; -scale.x matches the pillar's
         // direction.
-        PoolManager.instance.ReuseObject(Projectile, new Vector3(transform.position.x, transform.position.y - 0.3f, 0), new Quaternion(0, 0, 0, 0), -transform.localScale.x);
+        PoolManager.instance.ReuseObject(Projectile, new Vector3(transform.position.x, transform.position.y - 0.3f, 0), Quaternion.identity, -transform.localScale.x);
         anim.SetInteger("State", 1);
         yield return new WaitForSeconds(0.5f);
         anim.SetInteger("State", 2);
@@ -70,7 +70,7 @@ public class StonePillar : MonoBehaviour {
 
     IEnumerator FireAttack()
     {
-        PoolManager.instance.ReuseObject(Projectile, new Vector3(transform.position.x, transform.position.y, 0), new Quaternion(0, 0, 0, 0), -transform.localScale.x);
+        PoolManager.instance.ReuseObject(Projectile, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity, -transform.localScale.x);
         yield return new WaitForSeconds(FireDelay);
         ReadyToAttack = true;
     }
