@@ -98,6 +98,14 @@ public class Boss2Tests : GameTest
         Player.transform.position = new Vector3(-7, 8, 0); // up on the ledge
         var knight = Hidden<PumpkinKnight>();
         Host.Run(3.5f);
+        // It walks 2 a second, whatever the frame length.
+        foreach (float frame in new[] { 1 / 30f, 1 / 120f })
+        {
+            Assert.True(Host.RunUntil(() => Mathf.Abs(knight.transform.position.x) < 4, 8));
+            float x = knight.transform.position.x;
+            Host.Run(0.5f, frame);
+            Assert.Equal(1, Mathf.Abs(knight.transform.position.x - x), 2);
+        }
         float min = 99, max = -99;
         Assert.False(Host.RunUntil(() =>
         {
@@ -199,6 +207,40 @@ public class Boss2Tests : GameTest
         Assert.True(orb.gameObject.activeSelf);
         // The attack under way when a hand went still asks it to move and shake; Unity refuses, as here.
         Assert.All(Host.Errors, e => Assert.Contains("Coroutine couldn't be started because the the game object", e));
+    }
+
+    [Fact]
+    public void HandBossLosingBothHandsInItsIntroWanders_AtOneSpeedAndBobRateWhateverTheFrameLength()
+    {
+        Load("HandRoom");
+        var boss = Hidden<HandBoss>();
+        var left = GameObject.Find("LeftHand");
+        var right = GameObject.Find("RightHand");
+        Assert.True(Host.RunUntil(() => boss.gameObject.activeSelf, 0.2f));
+        Host.Run(1.1f); // the intro: it has come down among its hands
+        Hit(left.transform, 2);
+        Hit(right.transform, 2);
+        Assert.True(Host.RunUntil(() => !left.activeSelf && !right.activeSelf, 1.5f));
+        Host.Run(0.5f);
+        // It wanders at 6 a second (speed 2 at its size 3), bobbing once each 1.13 s (0.005 of phase per 0.018 s).
+        foreach (float frame in new[] { 1 / 30f, 1 / 120f })
+        {
+            Assert.True(Host.RunUntil(() => Mathf.Abs(boss.transform.position.x) < 2, 4));
+            float x = boss.transform.position.x, y = boss.transform.position.y, dy = 0;
+            Host.Run(0.5f, frame);
+            Assert.Equal(3, Mathf.Abs(boss.transform.position.x - x), 1);
+            int turns = 0;
+            Host.RunUntil(() =>
+            {
+                float d = boss.transform.position.y - y;
+                if (d * dy < 0) turns++;
+                if (d != 0) dy = d;
+                y = boss.transform.position.y;
+                return false;
+            }, 3.39f, frame);
+            Assert.InRange(turns, 5, 7); // three bobs
+        }
+        NoScriptErrors();
     }
 
     [Fact]
