@@ -108,7 +108,7 @@ public static partial class Scenes
                 b.positionList = new[] { Vector3.zero, new Vector3(2, 0, 0), new Vector3(-2, 0, 0) };
             });
 
-        var boss = BossBody(Make("DrAqula", new Vector3(6, 2, 0)), 1.2f, 2, 30, true);
+        var boss = BossBody(Make("DrAqula", new Vector3(6, 2, 0)), 1.2f, 2, 60, true);
         var firePoint = Make("FirePoint", new Vector3(5.2f, 2, 0), boss.transform).transform;
         boss.Add<DrAqula>(d =>
         {
@@ -129,7 +129,7 @@ public static partial class Scenes
     /// <summary>The wolf beast standing on the floor at <paramref name="at"/>.</summary>
     static WolfBeast WolfParts(LevelFinishOrb orb, Vector3 at)
     {
-        return BossBody(Make("WolfBeast", at), 1.6f, 1.6f, 30, true).Add<WolfBeast>(w =>
+        return BossBody(Make("WolfBeast", at), 1.6f, 1.6f, 60, true).Add<WolfBeast>(w =>
         {
             w.HowlFx = Clip("HowlFx"); w.SmashFx = Clip("SmashFx"); w.LaughFx = Clip("LaughFx"); w.DeadFx = Clip("DeadFx");
             w.SlashFx = Clip("SlashFx");
@@ -142,7 +142,7 @@ public static partial class Scenes
     /// <summary>The zombie boss floating at <paramref name="at"/>, with its ground zombies and flying heads.</summary>
     static ZombieBoss ZombieParts(Vector3 at)
     {
-        var boss = BossBody(Make("ZombieBoss", at), 1.4f, 2, 30, true);
+        var boss = BossBody(Make("ZombieBoss", at), 1.4f, 2, 60, true);
         var firePoint = Make("FirePoint", at + new Vector3(-0.8f, 0, 0), boss.transform).transform;
         return boss.Add<ZombieBoss>(z =>
         {

@@ -146,7 +146,7 @@ public static partial class Scenes
         /// shock wave at its feet, the flame horse with its lingering flames, and the lava balls it drops.</summary>
         public static PumpkinKnight Knight(Vector3 at, LevelFinishOrb orb)
         {
-            var knight = Body("PumpkinKnight", at, 1.2f, 2, 30, true);
+            var knight = Body("PumpkinKnight", at, 1.2f, 2, 60, true);
             var headPoint = Make("HeadPoint", at + new Vector3(0, 1.2f, 0), knight.transform).transform;
             var wave = Make("ShockWave", at + new Vector3(0, -0.8f, 0), knight.transform);
             wave.Box(8, 0.6f, true);
@@ -184,7 +184,7 @@ public static partial class Scenes
             BigHand hand(string name, float side, bool right)
             {
                 var bar = UiImage(name + "LifeBar", GameObject.Find("Canvas").transform, Color.red);
-                var go = Body(name, rest + new Vector3(side, 0.5f, 0), 1, 1, 20, false);
+                var go = Body(name, rest + new Vector3(side, 0.5f, 0), 1, 1, 40, false);
                 go.AddComponent<ProCamera2DShake>();
                 return go.Add<BigHand>(b =>
                 {
@@ -194,7 +194,7 @@ public static partial class Scenes
             }
             var left = hand("LeftHand", -4, false);
             var rightHand = hand("RightHand", 4, true);
-            var boss = Body("HandBoss", at, 0.7f, 0.7f, 30, true);
+            var boss = Body("HandBoss", at, 0.7f, 0.7f, 60, true);
             boss.transform.localScale = new Vector3(3, 3, 1); // the size it takes again when it turns
             boss.Add<splineMove>(s => s.speed = 5);
             Path("F-First", rest + new Vector3(-7, -8, 0), rest + new Vector3(-7, -3, 0), rest + new Vector3(7, -3, 0), rest + new Vector3(7, -8, 0));
@@ -218,7 +218,7 @@ public static partial class Scenes
         /// leads back to where the ghost is placed.</summary>
         public static GhostBoss Ghost(Vector3 at)
         {
-            var ghost = Body("GhostBoss", at, 1.2f, 1.6f, 30, true);
+            var ghost = Body("GhostBoss", at, 1.2f, 1.6f, 60, true);
             ghost.Add<splineMove>(s => s.speed = 5);
             Path("First", at + new Vector3(0, 5, 0), at + new Vector3(-13, 5, 0), at + new Vector3(-13, -1.5f, 0), at + new Vector3(1, -1.5f, 0));
             Path("Second", at + new Vector3(-13, -1.5f, 0), at + new Vector3(-6, 5, 0), at + new Vector3(1, -1.5f, 0), at + new Vector3(-6, 5, 0));

@@ -100,9 +100,8 @@ public class EnemyHealthManager : MonoBehaviour
       isHurt = true;
       StartCoroutine(WhiteFlicker());
 
-      // The hit always subtracts DamageAmount, not dmg; with the defaults, 15 health drops to 5
-      // then -5, so two hits kill.
-      CurrentenemyHealth = CurrentenemyHealth - DamageAmount;
+      // The hit subtracts the damage sent; the player's sword sends 20, so 15 health drops to -5.
+      CurrentenemyHealth = CurrentenemyHealth - dmg;
       CheckEnemyHelth();
 
       StartCoroutine(noHurt(InvulnerableDuration));
@@ -150,7 +149,7 @@ public class EnemyHealthManager : MonoBehaviour
       gameObject.SendMessage("SetActive", false);
       gameObject.SendMessage("SetCantHurtPlayer", false);
       // fixedDeltaTime is scaled with timeScale so physics keeps 0.02 s steps of game time;
-      // KillEnemy resets both to 1 within the same call.
+      // KillEnemy ends the slow-down 0.1 s of game time later.
       Time.timeScale = 0.4f;
       Time.fixedDeltaTime = 0.02f * Time.timeScale;
       KillEnemy();
@@ -166,13 +165,19 @@ public class EnemyHealthManager : MonoBehaviour
       _player.GodMode = true;
     }
     WasKilled = true;
-    Time.timeScale = 1f;
-    Time.fixedDeltaTime = 0.02f * Time.timeScale;
+    // Invoke still runs if the enemy is disabled before then.
+    Invoke("EndSlowMotion", 0.1f);
     GGCameraShaker.instance.ShakeMe();
     StartCoroutine(BetterSoundManager.instance.PlaySoundFxManyTimes(deadFx, 6f));
     DeadFire.gameObject.SetActive(true);
     StartCoroutine(FadeToBlack());
     StartCoroutine(DeadDelay());
+  }
+
+  private void EndSlowMotion()
+  {
+    Time.timeScale = 1f;
+    Time.fixedDeltaTime = 0.02f * Time.timeScale;
   }
 
   private IEnumerator FadeToBlack()

@@ -48,22 +48,29 @@ public class EnemyTests : GameTest
         Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 3));
         Host.Run(0.5f);
         Assert.True(Host.RunUntil(() => Gap(slime) < 1.9f, 3));
+        // The sword's 20 takes the slime's 15 and kills it; the kill slows time for a moment.
         Swing();
-        Assert.Equal(5, health.CurrentenemyHealth);
+        Assert.Equal(-5, health.CurrentenemyHealth);
         Assert.Equal(1, slime.GetComponent<SpriteRenderer>().material.GetFloat("_FlashAmount"));
         Assert.True(Played("EnemyHurtFx"));
+        Assert.True(health.WasKilled);
+        Assert.Equal(0.4f, Time.timeScale);
         // A second hit in the same frame falls in the hurt cool-down and does not count.
         slime.SendMessage("Damage", 20f);
-        Assert.Equal(5, health.CurrentenemyHealth);
-
+        Assert.Equal(-5, health.CurrentenemyHealth);
         Host.Run(0.3f);
-        Swing();
-        Assert.True(health.WasKilled);
+        Assert.Equal(1, Time.timeScale);
         Assert.True(slime.GetComponentInChildren<ParticleSystem>().gameObject.activeSelf);
         Assert.True(Host.RunUntil(() => !slime.activeSelf, 2));
         Assert.True(Played("EnemyDeadFx"));
         Assert.Equal(new Vector3(4, 0.3f, 0), slime.transform.position);
 
+        // One put away at once as it is killed still ends its slow-down.
+        runner.SendMessage("Damage", 20f);
+        runner.SetActive(false);
+        Assert.Equal(0.4f, Time.timeScale);
+        Host.Run(0.3f);
+        Assert.Equal(1, Time.timeScale);
         NoScriptErrors();
     }
 
