@@ -52,9 +52,9 @@ public class BigSkullHead : MonoBehaviour {
     }
 
     private void OnDisable() {
-        // This resets the renderer colour, while the fade drives the material colour. Re-enabling
-        // restarts the fade from alpha 0 set here.
-        _spriteRenderer.color = new Color(_spriteRenderer.color.r, _spriteRenderer.color.g, _spriteRenderer.color.b, 0f);
+        // The material colour is what the fade drives; re-enabling restarts the fade from alpha 0
+        // set here.
+        _material.color = new Color(_material.color.r, _material.color.g, _material.color.b, 0f);
         isActive = false;
         StopAllCoroutines();
         didAttack = false;
@@ -86,9 +86,8 @@ public class BigSkullHead : MonoBehaviour {
         }
 
 		direction = normalizeDirection.normalized;
-		// The x scale multiplies speed, so a negative or scaled transform changes both speed and
-		// direction.
-		velocity = transform.localScale.x * direction * flySpeed;
+		// The skull faces by flipX, so its x scale takes no part in the velocity.
+		velocity = direction * flySpeed;
 
         yield return new WaitForSeconds(0.4f);
         stopFlying = true;
@@ -111,7 +110,7 @@ public class BigSkullHead : MonoBehaviour {
                 }
 
                 direction = normalizeDirection.normalized;
-                velocity = transform.localScale.x * direction * flySpeed;
+                velocity = direction * flySpeed;
 
                 transform.Translate(velocity * Time.deltaTime);
             }

@@ -118,9 +118,8 @@ public class EnemyGreenBall : MonoBehaviour
                     chase = false;
                     Vector2 tempDir = _player.transform.position - transform.position;
                     direction = tempDir.normalized;
-                    // The aimed direction is multiplied by the x scale, so the scale's sign and
-                    // size carry into the velocity.
-                    velocity = transform.localScale.x * direction * flySpeed;
+                    // The aimed direction alone sets the velocity, whatever the ball's x scale.
+                    velocity = direction * flySpeed;
                 }
 
                 transform.Translate(velocity * deltaTime);

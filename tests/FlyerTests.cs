@@ -127,6 +127,35 @@ public class FlyerTests : GameTest
     }
 
     [Fact]
+    public void ALeftFacingPillarsGreenBallAndAMirroredBigSkullComeAtThePlayer_AndTheSkullShowsAgainWhenReEnabled()
+    {
+        StonePillar pillar = null;
+        BigSkullHead skull = null;
+        Level(() =>
+        {
+            pillar = Scenes.Flyers.Pillar(new Vector3(7, 1.1f, 0), false);
+            pillar.transform.localScale = Vector3.one;
+            skull = Scenes.Flyers.BigSkull(new Vector3(-4, 5, 0));
+            skull.transform.localScale = new Vector3(-1, 1, 1);
+        });
+        EnemyGreenBall ball = null;
+        Assert.True(Host.RunUntil(() => (ball = Find<EnemyGreenBall>()) != null, 2));
+        Assert.Equal(-1, ball.transform.localScale.x);
+        float x = ball.transform.position.x;
+        Host.Run(0.3f);
+        Assert.InRange(ball.transform.position.x, x - 1.9f, x - 1.5f);
+        Assert.True(Host.RunUntil(() => skull.transform.position.y < P.y, 3));
+
+        var sprite = skull.GetComponent<SpriteRenderer>();
+        skull.gameObject.SetActive(false);
+        skull.gameObject.SetActive(true);
+        Host.Run(0.3f);
+        Assert.Equal(1, sprite.color.a);
+        Assert.True(sprite.material.color.a >= 1);
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void GhostCrossesOnASineWaveAndLeavesOnceOffScreenFarFromThePlayer()
     {
         SMC_Ghost ghost = null;
