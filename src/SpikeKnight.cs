@@ -87,7 +87,7 @@ public class SpikeKnight : MonoBehaviour {
     {
         float directionX = Mathf.Sign(-transform.localScale.x);
         float rayLength = Mathf.Abs(5);
-        Vector2 rayOrigin = new Vector2(transform.position.x + transform.localScale.x * 2, transform.position.y - 0.5f);
+        Vector2 rayOrigin = new Vector2(transform.position.x - transform.localScale.x * 2, transform.position.y - 0.5f);
         hit = Physics2D.Raycast(rayOrigin, Vector2.right * directionX, rayLength, sightMask);
         Debug.DrawRay(rayOrigin, Vector2.right * directionX * rayLength, Color.yellow);
     }

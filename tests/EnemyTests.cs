@@ -158,25 +158,30 @@ public class EnemyTests : GameTest
     [Fact]
     public void ASpikeKnightCarriesItsAxeTurnsAtALedgeAndKeepsOffThePlayerUntilHeTurnsAway()
     {
-        var (knight, patrol) = Level(g => (g.Place(Scenes.SpikeKnight, 6, 0.8f), g.Place(Scenes.SpikeKnight, 10, 3.8f)));
+        var (knight, patrol, behind) = Level(g => (g.Place(Scenes.SpikeKnight, 6, 0.8f), g.Place(Scenes.SpikeKnight, 10, 3.8f), g.Place(Scenes.SpikeKnight, 2, 0.8f, -1)));
         Host.Step();
         Host.Step();
         var axe = GameObject.Find("KnightAxe(Clone)");
         Assert.Equal(knight.transform.position.x, axe.transform.position.x, 0.05f);
+        // The sight ray looks ahead: a knight walking away from the player close behind it does not turn.
+        Assert.True(Host.RunUntil(() => Player.transform.position.y < 0.9f, 1));
+        Assert.True(behind.transform.position.x - Player.transform.position.x < 2);
+        Host.Run(0.2f);
+        Assert.Equal(-1, behind.transform.localScale.x);
 
         Assert.True(Host.RunUntil(() => patrol.transform.localScale.x == -1, 2));
         Assert.True(patrol.transform.position.x > 8.3f);
         Assert.Equal(3.8f, patrol.transform.position.y, 0.01f);
 
-        // In sight of a player facing him, the knight backs off as fast as he comes on.
-        Assert.True(Host.RunUntil(() => knight.transform.position.x < 4.4f, 3));
+        // In sight of a player facing him (2 to 7 ahead), the knight backs off as fast as he comes on.
+        Assert.True(Host.RunUntil(() => knight.transform.position.x > 8.3f, 3));
         Host.Run(1);
-        Assert.InRange(knight.transform.position.x, 4.3f, 4.5f);
+        Assert.InRange(knight.transform.position.x, 8.3f, 8.5f);
         Assert.Equal(100, Player.hitPoints);
         Input.SetAxis("Horizontal", -1);
         Host.Step();
         Input.SetAxis("Horizontal", 0);
-        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 2));
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 5));
         NoScriptErrors();
     }
 
