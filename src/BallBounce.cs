@@ -108,11 +108,11 @@ public class BallBounce : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            _spriteRenderer.material.color = new Color(255, 0, 0, 1);
+            _spriteRenderer.material.color = new Color(1, 0, 0, 1);
             yield return new WaitForSeconds(.05f);
-            _spriteRenderer.material.color = new Color(255, 165, 0, 1);
+            _spriteRenderer.material.color = new Color(1, 165 / 255f, 0, 1);
             yield return new WaitForSeconds(.05f);
-            _spriteRenderer.material.color = new Color(255, 0, 0, 1);
+            _spriteRenderer.material.color = new Color(1, 0, 0, 1);
         }
 
         _spriteRenderer.material.color = new Color(1, 1, 1, 1f);

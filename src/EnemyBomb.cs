@@ -110,11 +110,12 @@ public class EnemyBomb : MonoBehaviour
             {
                 velocity = Vector2.zero;
                 
-                // isActive stays true on landing, so didBlowUp keeps the coroutine from restarting
-                // every grounded frame.
+                // isActive is cleared on landing, so a touch during the impact neither hurts again
+                // nor restarts it; didBlowUp keeps the coroutine from restarting.
                 if (!didBlowUp)
                 {
                     didBlowUp = true;
+                    isActive = false;
                     StartCoroutine(DisableObjectAfterDead());
                 }
             }

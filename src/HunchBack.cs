@@ -151,6 +151,7 @@ public class HunchBack : MonoBehaviour {
 
                         // The 0.5 s cooldown prevents re-jumping while still grounded on the next
                         // frames.
+                        didJump = true;
                         StartCoroutine(JumpCoolDown(0.5f));
                     }
 

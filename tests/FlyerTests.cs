@@ -327,7 +327,7 @@ public class FlyerTests : GameTest
         Host.Run(0.45f);
         Assert.False(ball.gameObject.activeSelf);
         var material = away.GetComponent<SpriteRenderer>().material;
-        Assert.True(Host.RunUntil(() => material.color.g == 165, 2));
+        Assert.True(Host.RunUntil(() => material.color.g == 165 / 255f, 2));
         Assert.True(Time.time >= 3);
         Assert.True(Host.RunUntil(() => !away.gameObject.activeSelf, 1));
         NoScriptErrors();
