@@ -123,6 +123,35 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void WalkersAndHoppersCoverTheSameGroundAtThirtyAndAtAHundredAndTwentyFramesASecond()
+    {
+        Vector3[] After(float frame)
+        {
+            Host.Reset();
+            Scenes.RegisterAll();
+            var placed = Level(g => new[]
+            {
+                g.Place(Scenes.GreenSkullSlime, -3, 0.3f), g.Place(Scenes.Zombie, 6, 0.8f),
+                g.Place(Scenes.HunchBack, 7, 0.6f), g.Place(Scenes.SpikeKnight, 11, 3.8f),
+            });
+            Host.Run(1.2f, frame);
+            return placed.Select(p => p.transform.position).ToArray();
+        }
+        var slow = After(1 / 30f);
+        var fast = After(1 / 120f);
+        // The slime and the knight walk 1.5 a second, the zombie 2 once risen; the hunchback is in the air.
+        Assert.Equal(-3 - 1.5f * 1.2f, fast[0].x, 0.1f);
+        Assert.Equal(11 - 1.5f * 1.2f, fast[3].x, 0.1f);
+        Assert.True(fast[1].x < 5 && fast[2].y > 1.5f);
+        for (int i = 0; i < fast.Length; i++)
+        {
+            Assert.Equal(fast[i].x, slow[i].x, 0.4f);
+            Assert.Equal(fast[i].y, slow[i].y, 0.4f);
+        }
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void ASkullArcherLobsArrowsThatBreakOnTheSwordHurtThePlayerOrLeaveOffScreen()
     {
         Level(g => g.Place(Scenes.SkullArcher, 8.5f, 0.8f));
