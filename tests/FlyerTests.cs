@@ -201,6 +201,52 @@ public class FlyerTests : GameTest
     }
 
     [Fact]
+    public void BallPumpkinHeadFireballAndBirdMoveAlikeAtThirtyAndAtAHundredAndTwentyFramesASecond_AndTheBirdWaitsOutAPause()
+    {
+        BirdBomb bird = null;
+        Vector3[] After(float frame)
+        {
+            Host.Reset();
+            Scenes.RegisterAll();
+            BallBounce ball = null;
+            PumpkinEnemyHead head = null;
+            Level(() =>
+            {
+                ball = Scenes.Flyers.BouncingBall(new Vector3(8, 2, 0), -1);
+                head = Scenes.Flyers.PumpkinHead(new Vector3(7, -1, 0));
+                bird = Scenes.Flyers.Bird(new Vector3(16, 4, 0));
+            });
+            Host.Run(0.9f, frame);
+            Vector3 b = ball.transform.position, h = head.transform.position;
+            Host.Run(0.7f, frame);
+            NoScriptErrors();
+            return new[] { b, h, bird.transform.position, Find<EnemyFireBall>().transform.position };
+        }
+        var slow = After(1 / 30f);
+        var fast = After(1 / 120f);
+        // The ball rolls 3 a second, the bird flies 4 and the fireball 6, 0.3 s out of the head at x 7.
+        Assert.Equal(8 + 3 * 0.9f, fast[0].x, 0.1f);
+        Assert.Equal(16 - 4 * 1.6f, fast[2].x, 0.1f);
+        Assert.Equal(7 - 6 * 0.3f, fast[3].x, 0.1f);
+        Assert.True(fast[1].y > P.y);
+        for (int i = 0; i < fast.Length; i++)
+        {
+            Assert.Equal(fast[i].x, slow[i].x, 0.3f);
+            Assert.Equal(fast[i].y, slow[i].y, 0.4f);
+        }
+
+        // Paused, the bird holds its place and drops nothing; resumed, it flies on and drops its bomb.
+        PauseManager.instance.PauseTheGame();
+        var at = bird.transform.position;
+        Host.Run(3);
+        Assert.Equal(at, bird.transform.position);
+        Assert.Null(Find<EnemyBomb>());
+        PauseManager.instance.PauseTheGame();
+        Assert.True(Host.RunUntil(() => Find<EnemyBomb>() != null, 2));
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void ZombieHeadAppearsThenHomesInOnThePlayer()
     {
         Level(() => { });
