@@ -48,22 +48,29 @@ public class EnemyTests : GameTest
         Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 3));
         Host.Run(0.5f);
         Assert.True(Host.RunUntil(() => Gap(slime) < 1.9f, 3));
+        // The sword's 20 takes the slime's 15 and kills it; the kill slows time for a moment.
         Swing();
-        Assert.Equal(5, health.CurrentenemyHealth);
+        Assert.Equal(-5, health.CurrentenemyHealth);
         Assert.Equal(1, slime.GetComponent<SpriteRenderer>().material.GetFloat("_FlashAmount"));
         Assert.True(Played("EnemyHurtFx"));
+        Assert.True(health.WasKilled);
+        Assert.Equal(0.4f, Time.timeScale);
         // A second hit in the same frame falls in the hurt cool-down and does not count.
         slime.SendMessage("Damage", 20f);
-        Assert.Equal(5, health.CurrentenemyHealth);
-
+        Assert.Equal(-5, health.CurrentenemyHealth);
         Host.Run(0.3f);
-        Swing();
-        Assert.True(health.WasKilled);
+        Assert.Equal(1, Time.timeScale);
         Assert.True(slime.GetComponentInChildren<ParticleSystem>().gameObject.activeSelf);
         Assert.True(Host.RunUntil(() => !slime.activeSelf, 2));
         Assert.True(Played("EnemyDeadFx"));
         Assert.Equal(new Vector3(4, 0.3f, 0), slime.transform.position);
 
+        // One put away at once as it is killed still ends its slow-down.
+        runner.SendMessage("Damage", 20f);
+        runner.SetActive(false);
+        Assert.Equal(0.4f, Time.timeScale);
+        Host.Run(0.3f);
+        Assert.Equal(1, Time.timeScale);
         NoScriptErrors();
     }
 
@@ -116,6 +123,35 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void WalkersAndHoppersCoverTheSameGroundAtThirtyAndAtAHundredAndTwentyFramesASecond()
+    {
+        Vector3[] After(float frame)
+        {
+            Host.Reset();
+            Scenes.RegisterAll();
+            var placed = Level(g => new[]
+            {
+                g.Place(Scenes.GreenSkullSlime, -3, 0.3f), g.Place(Scenes.Zombie, 6, 0.8f),
+                g.Place(Scenes.HunchBack, 7, 0.6f), g.Place(Scenes.SpikeKnight, 11, 3.8f),
+            });
+            Host.Run(1.2f, frame);
+            return placed.Select(p => p.transform.position).ToArray();
+        }
+        var slow = After(1 / 30f);
+        var fast = After(1 / 120f);
+        // The slime and the knight walk 1.5 a second, the zombie 2 once risen; the hunchback is in the air.
+        Assert.Equal(-3 - 1.5f * 1.2f, fast[0].x, 0.1f);
+        Assert.Equal(11 - 1.5f * 1.2f, fast[3].x, 0.1f);
+        Assert.True(fast[1].x < 5 && fast[2].y > 1.5f);
+        for (int i = 0; i < fast.Length; i++)
+        {
+            Assert.Equal(fast[i].x, slow[i].x, 0.4f);
+            Assert.Equal(fast[i].y, slow[i].y, 0.4f);
+        }
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void ASkullArcherLobsArrowsThatBreakOnTheSwordHurtThePlayerOrLeaveOffScreen()
     {
         Level(g => g.Place(Scenes.SkullArcher, 8.5f, 0.8f));
@@ -151,25 +187,30 @@ public class EnemyTests : GameTest
     [Fact]
     public void ASpikeKnightCarriesItsAxeTurnsAtALedgeAndKeepsOffThePlayerUntilHeTurnsAway()
     {
-        var (knight, patrol) = Level(g => (g.Place(Scenes.SpikeKnight, 6, 0.8f), g.Place(Scenes.SpikeKnight, 10, 3.8f)));
+        var (knight, patrol, behind) = Level(g => (g.Place(Scenes.SpikeKnight, 6, 0.8f), g.Place(Scenes.SpikeKnight, 10, 3.8f), g.Place(Scenes.SpikeKnight, 2, 0.8f, -1)));
         Host.Step();
         Host.Step();
         var axe = GameObject.Find("KnightAxe(Clone)");
         Assert.Equal(knight.transform.position.x, axe.transform.position.x, 0.05f);
+        // The sight ray looks ahead: a knight walking away from the player close behind it does not turn.
+        Assert.True(Host.RunUntil(() => Player.transform.position.y < 0.9f, 1));
+        Assert.True(behind.transform.position.x - Player.transform.position.x < 2);
+        Host.Run(0.2f);
+        Assert.Equal(-1, behind.transform.localScale.x);
 
         Assert.True(Host.RunUntil(() => patrol.transform.localScale.x == -1, 2));
         Assert.True(patrol.transform.position.x > 8.3f);
         Assert.Equal(3.8f, patrol.transform.position.y, 0.01f);
 
-        // In sight of a player facing him, the knight backs off as fast as he comes on.
-        Assert.True(Host.RunUntil(() => knight.transform.position.x < 4.4f, 3));
+        // In sight of a player facing him (2 to 7 ahead), the knight backs off as fast as he comes on.
+        Assert.True(Host.RunUntil(() => knight.transform.position.x > 8.3f, 3));
         Host.Run(1);
-        Assert.InRange(knight.transform.position.x, 4.3f, 4.5f);
+        Assert.InRange(knight.transform.position.x, 8.3f, 8.5f);
         Assert.Equal(100, Player.hitPoints);
         Input.SetAxis("Horizontal", -1);
         Host.Step();
         Input.SetAxis("Horizontal", 0);
-        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 2));
+        Assert.True(Host.RunUntil(() => Player.hitPoints == 80, 5));
         NoScriptErrors();
     }
 
