@@ -219,6 +219,7 @@ public class Boss2Tests : GameTest
         Assert.True(Host.RunUntil(() => boss.gameObject.activeSelf, 0.2f));
         Host.Run(1.1f); // the intro: it has come down among its hands
         Hit(left.transform, 2);
+        Host.Run(0.3f); // the kill's slow-down
         Hit(right.transform, 2);
         Assert.True(Host.RunUntil(() => !left.activeSelf && !right.activeSelf, 1.5f));
         Host.Run(0.5f);

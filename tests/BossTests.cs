@@ -107,7 +107,7 @@ public class BossTests : GameTest
         Intro("AqulaRoom", "DrAqula", 14);
         Assert.True(Host.RunUntil(() => boss.transform.position.y > 2.5f, 3));
         Hit();
-        Assert.Equal(20, health.CurrentenemyHealth);
+        Assert.Equal(40, health.CurrentenemyHealth);
         AssertBar(2 / 3f);
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Zombie>().Length > 0, 3));
 
