@@ -127,8 +127,7 @@ public class EnemyTests : GameTest
     {
         Vector3[] After(float frame)
         {
-            Host.Reset();
-            Scenes.RegisterAll();
+            FreshWorld();
             var placed = Level(g => new[]
             {
                 g.Place(Scenes.GreenSkullSlime, -3, 0.3f), g.Place(Scenes.Zombie, 6, 0.8f),

@@ -206,8 +206,7 @@ public class FlyerTests : GameTest
         BirdBomb bird = null;
         Vector3[] After(float frame)
         {
-            Host.Reset();
-            Scenes.RegisterAll();
+            FreshWorld();
             BallBounce ball = null;
             PumpkinEnemyHead head = null;
             Level(() =>

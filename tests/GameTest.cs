@@ -21,6 +21,12 @@ public abstract class GameTest : IDisposable
         Screen.width = 1920;
         Screen.height = 1080;
         UnityEngine.Random.InitState(1);
+        FreshWorld();
+    }
+
+    /// <summary>Starts again from a fresh world, as a new start of the game: nothing built, the example's scenes registered.</summary>
+    protected static void FreshWorld()
+    {
         Host.Reset();
         Scenes.RegisterAll();
     }

@@ -59,8 +59,7 @@ public class MenuTests : GameTest
         SavedGameData.instance.UnlockLevel(1);
         Assert.Equal(4, ES2.Load<int>("levelProgress"));
 
-        Host.Reset();
-        Scenes.RegisterAll();
+        FreshWorld();
         Load("StartMenu");
         Assert.Equal(4, SavedGameData.instance.levelsUnlocked);
     }

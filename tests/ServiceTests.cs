@@ -100,8 +100,7 @@ public class ServiceTests : GameTest
         finally { UnityPurchasing.TestPays = false; }
         Assert.Equal(1, SavedGameData.instance.AdRemovePurchased);
 
-        Host.Reset();
-        Scenes.RegisterAll();
+        FreshWorld();
         VisitMenu();
         Assert.Equal(1, SavedGameData.instance.AdRemovePurchased);
         FinishALevel();
