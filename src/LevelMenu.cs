@@ -25,13 +25,13 @@ public class LevelMenu : MonoBehaviour
 
         for (int i = 0; i < buttonList.Count; i++)
         {
-            var obj = buttonList[i];
-            var renderer = obj.GetComponent<_2dxFX_Outline>();
+            var button = buttonList[i];
+            var outline = button.GetComponent<_2dxFX_Outline>();
 
             // Keys are the button names, which LoadSceneZ expects to be "1" to "6". Add throws if
             // two buttons share a name.
-            buttonDic.Add(obj.name, renderer);
-            renderer.enabled = false;
+            buttonDic.Add(button.name, outline);
+            outline.enabled = false;
         }
         
         SetUnlockedLevels();
