@@ -81,7 +81,7 @@ public class BoneThrower : MonoBehaviour {
 
                 if (controller2D.collisions.left || controller2D.collisions.right) {
                     transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, 1);
-                    // This velocity is overwritten at line 522 in the same frame, so only the
+                    // This velocity is overwritten below in the same frame, so only the
                     // scale flip has effect.
                     velocity.x = transform.localScale.x * (-walkingSpeed * 2);
                 }
