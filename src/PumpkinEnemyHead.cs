@@ -108,11 +108,11 @@ public class PumpkinEnemyHead : MonoBehaviour {
         {
 
             if(isActive){
-                float fixedDelta = Time.deltaTime;
+                float deltaTime = Time.deltaTime;
         
  
-                velocity.y += gravity * fixedDelta;
-                transform.Translate(velocity * fixedDelta);
+                velocity.y += gravity * deltaTime;
+                transform.Translate(velocity * deltaTime);
             }
         }
     }

@@ -107,7 +107,7 @@ public class Zombie : MonoBehaviour {
     void Update () {
         if (!PauseManager.instance.gameIsPaused && isActive == true)
         {
-            float fixedDelta = Time.deltaTime;
+            float deltaTime = Time.deltaTime;
 
             if (controller2D.collisions.left || controller2D.collisions.right)
             {
@@ -155,8 +155,8 @@ public class Zombie : MonoBehaviour {
             }
 
 
-            velocity.y += gravity * fixedDelta;
-            controller2D.Move(velocity * fixedDelta, false);
+            velocity.y += gravity * deltaTime;
+            controller2D.Move(velocity * deltaTime, false);
         }
     }
 }
