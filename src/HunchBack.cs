@@ -100,7 +100,7 @@ public class HunchBack : MonoBehaviour {
 
                 float dist = Vector3.Distance(transform.position, _player.transform.position);
 
-                float newTime = Time.deltaTime;
+                float deltaTime = Time.deltaTime;
 
 
 
@@ -187,8 +187,8 @@ public class HunchBack : MonoBehaviour {
                     }
 
 
-                    velocity.y += gravity * newTime;
-                    controller2D.Move(velocity * newTime);
+                    velocity.y += gravity * deltaTime;
+                    controller2D.Move(velocity * deltaTime);
                 }
             }
         }
