@@ -104,7 +104,7 @@ public class GreenSkullFly : MonoBehaviour {
         if (PauseManager.instance.gameIsPaused == false) {
 
 
-            float newTime = Time.deltaTime;
+            float deltaTime = Time.deltaTime;
 
 
             if (isActive) {
@@ -132,16 +132,16 @@ public class GreenSkullFly : MonoBehaviour {
                             StartCoroutine(AttackCoolDown());
 
 
-                            Vector3 pos = new Vector3(_player.transform.position.x, _player.transform.position.y, 0);
-                            dir = (pos - transform.position);
+                            Vector3 playerPos = new Vector3(_player.transform.position.x, _player.transform.position.y, 0);
+                            dir = (playerPos - transform.position);
 
                             direction = dir.normalized;
                         }
 
                         //Allows it to move like a wave
-                        elapsedTime += .0150f * newTime / 0.018f;
+                        elapsedTime += .0150f * deltaTime / 0.018f;
  
-                        pos -= transform.right * newTime * (transform.localScale.x * flySpeed);
+                        pos -= transform.right * deltaTime * (transform.localScale.x * flySpeed);
                         // The horizontal part of this result is overwritten below; only the wave
                         // term and pos feed velocity.y.
                         velocity = pos + axis * Mathf.Sin(elapsedTime * frequency) * magnitude;
@@ -168,7 +168,7 @@ public class GreenSkullFly : MonoBehaviour {
                             velocity = Vector2.zero;
                         }
 
-                        transform.Translate(velocity * newTime);
+                        transform.Translate(velocity * deltaTime);
                     }
                 }
             }
