@@ -105,11 +105,11 @@ public class FlyingBat : MonoBehaviour {
 		Vector3 newPos = new Vector3(_player.transform.position.x, _player.transform.position.y, 0);
 		if (_player.transform.position.y < transform.position.y) {
 			newPos = new Vector3(_player.transform.position.x, _player.transform.position.y-4, 0);
-			normalizeDirection = (Vector2)(newPos - transform.position);
+			normalizeDirection = newPos - transform.position;
 		}
 		else {
 			newPos = new Vector3(_player.transform.position.x, _player.transform.position.y+4, 0);
-			normalizeDirection = (Vector2)(newPos - transform.position);
+			normalizeDirection = newPos - transform.position;
 		}
 		direction = normalizeDirection.normalized;
 
