@@ -28,7 +28,7 @@ public class SpikeKnight : MonoBehaviour {
     {
         // The axe is spawned once, unparented, and is shown or hidden along with the knight in
         // OnEnable and OnDisable.
-        KnightsWeapon = Instantiate(Axe, new Vector3(transform.position.x - .5f, transform.position.y + 0.2f, 0), Quaternion.identity) as GameObject;
+        KnightsWeapon = Instantiate(Axe, new Vector3(transform.position.x - .5f, transform.position.y + 0.2f, 0), Quaternion.identity);
         _player = FindObjectOfType<Player>();
         anim = GetComponent<Animator>();
         controller2D = GetComponent<Controller2D>();
