@@ -163,8 +163,8 @@ using UnityEngine;
                         //angle of the projectile being fired will be calculated by the Y and X velocity axis of the projectile 
                         float angle = Mathf.Atan2(velocity.y, transform.localScale.x * velocity.x) * Mathf.Rad2Deg;
 
-                        Vector3 v = new Vector3(0.0f, 0.0f, transform.localScale.x * 1);
-                        ChildSprite.transform.rotation = Quaternion.AngleAxis(angle, v);
+                        Vector3 axis = new Vector3(0.0f, 0.0f, transform.localScale.x * 1);
+                        ChildSprite.transform.rotation = Quaternion.AngleAxis(angle, axis);
 
                         //Gravity is applied and the arrow is moved along its velocity 
                         velocity.y += gravity * Time.deltaTime;
