@@ -37,14 +37,14 @@ public class EnemySpawner : MonoBehaviour
         // The pool is built once here. Changing NumberOfEnemies later has no effect.
         for (int i = 0; i < NumberOfEnemies; i++)
         {
-            GameObject TempObj = Instantiate(enemyToSpawn, new Vector3(1, 1, 0), Quaternion.identity);
+            GameObject enemyObject = Instantiate(enemyToSpawn, new Vector3(1, 1, 0), Quaternion.identity);
             // enemyToSpawn must carry EnemyHealthManager. The list entries are used without null
             // checks.
-            EnemyHealthManager enemyHealthManager = TempObj.GetComponent<EnemyHealthManager>();
+            EnemyHealthManager enemyHealthManager = enemyObject.GetComponent<EnemyHealthManager>();
             // Parented under the spawner, so deactivating the spawner also hides them in the
             // hierarchy.
-            TempObj.transform.parent = transform;
-            TempObj.SetActive(false);
+            enemyObject.transform.parent = transform;
+            enemyObject.SetActive(false);
             enemyList.Add(enemyHealthManager);
         }
 
