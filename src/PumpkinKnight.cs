@@ -513,9 +513,9 @@ public class PumpkinKnight : MonoBehaviour {
                 randomNumbers.Add(i); //remakes
             }
         }
-        int temp = UnityEngine.Random.Range(1, randomNumbers.Count); //generates
-        int returnVal = randomNumbers[temp]; //saves
-        randomNumbers.RemoveAt(temp); //removes
+        int index = UnityEngine.Random.Range(1, randomNumbers.Count); //generates
+        int returnVal = randomNumbers[index]; //saves
+        randomNumbers.RemoveAt(index); //removes
         return returnVal;
     }
 
@@ -551,7 +551,7 @@ public class PumpkinKnight : MonoBehaviour {
         if(!PauseManager.instance.gameIsPaused && isActive)
         {
             distance = Vector3.Distance(this.transform.position, _player.transform.position);
-            float fixedDelta = Time.deltaTime;
+            float deltaTime = Time.deltaTime;
 
 
             // While hurt and not attacking, the scale is set opposite to FacePlayer, so the walk
@@ -630,15 +630,15 @@ public class PumpkinKnight : MonoBehaviour {
             // Runs after the walk step, so while tracking, this x velocity wins.
             if (trackPlayer)
             {
-                Vector2 temp = _player.transform.position - transform.position;
+                Vector2 toPlayer = _player.transform.position - transform.position;
 
-                direction = temp.normalized;
+                direction = toPlayer.normalized;
                 velocity.x = direction.x * (walkingSpeed * 2);
             }
 
             // Gravity is added every frame, including during attacks that set velocity.y directly.
-            velocity.y += gravity * fixedDelta;
-            _controler2D.Move(velocity * fixedDelta, false);
+            velocity.y += gravity * deltaTime;
+            _controler2D.Move(velocity * deltaTime, false);
         }
 	}
 
