@@ -101,8 +101,8 @@ public class PumpkinHead : MonoBehaviour {
             }
             if(!gotHit){
                 FacePlayer();
-                Vector2 temp = _player.transform.position - transform.position;
-                direction = temp.normalized;
+                Vector2 toPlayer = _player.transform.position - transform.position;
+                direction = toPlayer.normalized;
                 velocity = transform.localScale.x * direction * speed;
             }else{
                 velocity.x = transform.localScale.x * speed;
