@@ -172,11 +172,11 @@ public class HandBoss : MonoBehaviour {
     }
 
     IEnumerator FillHealthBar() {
-        float newMaxXValue = 0;
+        float progress = 0;
         // Fills at a rate of 1 per second, so a full bar takes about one second.
-        while (newMaxXValue < 1) {
-            newMaxXValue += 1 * Time.deltaTime;
-            BossLifeBarFill.rectTransform.localScale = new Vector3(newMaxXValue, 1, 1);
+        while (progress < 1) {
+            progress += 1 * Time.deltaTime;
+            BossLifeBarFill.rectTransform.localScale = new Vector3(progress, 1, 1);
             yield return new WaitForEndOfFrame();
         }
     }
@@ -425,7 +425,7 @@ public class HandBoss : MonoBehaviour {
                 }
             }
             else if (isAttacking == false) {
-                float newTime = Time.deltaTime;
+                float deltaTime = Time.deltaTime;
 
 
                 if (_enemyHealthManager.isHurt) {
@@ -448,11 +448,11 @@ public class HandBoss : MonoBehaviour {
                     transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
                 }
 
-                elapsedTime += 0.005f * newTime / 0.018f;
+                elapsedTime += 0.005f * deltaTime / 0.018f;
                 float yValue = transform.up.y * Mathf.Sin(elapsedTime * frequency) * magnitude;
-                velocity.y = yValue - 0;
+                velocity.y = yValue;
                 velocity.x = -(transform.localScale.x * walkingSpeed);
-                _controller.Move(velocity * newTime);
+                _controller.Move(velocity * deltaTime);
             }
         }
     }
