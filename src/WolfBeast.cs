@@ -190,12 +190,12 @@ public class WolfBeast : MonoBehaviour
     /// </summary>
     IEnumerator FillHealthBar()
     {
-        float maxValue = 0f;
-        while (maxValue < 1f)
+        float progress = 0f;
+        while (progress < 1f)
         {
-            maxValue += 1f * Time.deltaTime;
+            progress += 1f * Time.deltaTime;
 
-            BossLifeBarFill.rectTransform.localScale = new Vector3(maxValue, 1f, 1f);
+            BossLifeBarFill.rectTransform.localScale = new Vector3(progress, 1f, 1f);
 
             yield return new WaitForEndOfFrame();
         }
@@ -260,9 +260,9 @@ public class WolfBeast : MonoBehaviour
     {
         // Sets the bar width to current health over maximum health. For example, 30 of 60 gives
         // half width.
-        float maxValue = _enemyHealthManager.CurrentenemyHealth / _enemyHealthManager.enemyHealth;
+        float healthFraction = _enemyHealthManager.CurrentenemyHealth / _enemyHealthManager.enemyHealth;
 
-        BossLifeBarFill.rectTransform.localScale = new Vector3(maxValue, 1f, 1f);
+        BossLifeBarFill.rectTransform.localScale = new Vector3(healthFraction, 1f, 1f);
     }
 
     void SetActive(bool active)
