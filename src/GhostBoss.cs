@@ -119,20 +119,19 @@ public class GhostBoss : MonoBehaviour {
 
     IEnumerator FillHealthBar()
     { //fill bar when boss activates.        
-        float startValue = 0;
+        float progress = 0;
         // Fills from 0 to 1 at one unit per second, about one second in total.
-        while (startValue < 1f)
+        while (progress < 1f)
         {
-            startValue += 1 * Time.deltaTime;
-            BossLifeBarFill.rectTransform.localScale = new Vector3(startValue, 1, 1);
+            progress += 1 * Time.deltaTime;
+            BossLifeBarFill.rectTransform.localScale = new Vector3(progress, 1, 1);
             yield return new WaitForEndOfFrame();
         }
     }
 
     void UpdateHealthBar()
     {
-        // Health fraction 3 of 6 gives a bar scale of 0.5; if both fields are integers the
-        // division truncates.
+        // Health fraction 3 of 6 gives a bar scale of 0.5.
         float amountToFill = _enemyHealthManager.CurrentenemyHealth / _enemyHealthManager.enemyHealth;
         BossLifeBarFill.rectTransform.localScale = new Vector3(amountToFill, 1, 1);
 
