@@ -48,8 +48,6 @@ public class BigHand : MonoBehaviour {
 
     void UpdateLeftHealthBar() {
         LeftLifeBarFill.enabled = true;
-        // If both health fields are integers, this division truncates and gives 0 until health is
-        // full. With 5 of 10 it gives 0, not 0.5.
         float percentage = _leftEnemyHealthManager.CurrentenemyHealth / _leftEnemyHealthManager.enemyHealth;
         // The bar's full width is a local scale of 0.01, so a full-health ratio of 1 becomes 0.01
         // on x, matching the fixed 0.01 on y.
