@@ -196,7 +196,7 @@ public class ZombieBoss : MonoBehaviour {
         {
             // Width is current over maximum health, for example 30 / 120 gives a bar at 0.25
             // scale.
-            float newHealth = (float) _enemyHealthManager.CurrentenemyHealth / (float) _enemyHealthManager.enemyHealth;
+            float newHealth = _enemyHealthManager.CurrentenemyHealth / _enemyHealthManager.enemyHealth;
             BossLifeBarFill.rectTransform.localScale = new Vector3(newHealth, 1, 1);
         }
 
