@@ -40,11 +40,11 @@ public class LightningBolt : MonoBehaviour {
                     // Links overlap by padding. With a sprite 1.0 tall and padding 0.28, each link
                     // sits 0.72 below the previous one, and link 0 has no offset.
                     float offSet = (sizeOfSprite - padding) * i;
-                    GameObject rocketclone = Instantiate(ChainLink);
-                    rocketclone.transform.parent = gameObject.transform;
-                    rocketclone.transform.localPosition = new Vector2(0, -offSet);
-                    rocketclone.SetActive(true);
-                    boltsList.Add(rocketclone);
+                    GameObject link = Instantiate(ChainLink);
+                    link.transform.parent = gameObject.transform;
+                    link.transform.localPosition = new Vector2(0, -offSet);
+                    link.SetActive(true);
+                    boltsList.Add(link);
                 }
             }
         }
@@ -58,8 +58,8 @@ public class LightningBolt : MonoBehaviour {
 
         for (int i = 0; i < boltsList.Count; i++)
         {
-            GameObject spike = boltsList[i];
-            anim = spike.GetComponent<Animator>();
+            GameObject link = boltsList[i];
+            anim = link.GetComponent<Animator>();
             AnimatorList.Add(anim);
         }
 
