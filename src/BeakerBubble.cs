@@ -32,7 +32,7 @@ using System.Collections.Generic;
 			// Animators are cached once here so each animation step needs no GetComponent calls.
 			for(int i = 0; i < beakerList.Count; i++)
 			{
-				GameObject platformInstance = beakerList[i] as GameObject; 
+				GameObject platformInstance = beakerList[i]; 
 				anim = platformInstance.GetComponent<Animator>();
 				AnimatorList.Add(anim);
 			}
