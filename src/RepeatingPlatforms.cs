@@ -35,7 +35,7 @@ public class RepeatingPlatforms : MonoBehaviour
     public BoxCollider2D _boxCollider2D;
     public RaycastOrigins raycastOrigins;
     bool gracePeriod = true;
-    bool lol;
+    bool exitedLevelBorder;
    
    
 
@@ -135,7 +135,7 @@ public class RepeatingPlatforms : MonoBehaviour
 
         wasSeen = false;
         gracePeriod = true;
-        lol = false;
+        exitedLevelBorder = false;
     }
 
     private void OnTriggerEnter2D(Collider2D col)
@@ -152,7 +152,7 @@ public class RepeatingPlatforms : MonoBehaviour
     {
         if (col.gameObject.tag == "LevelBoarder")
         {
-            lol = true;
+            exitedLevelBorder = true;
         }
     }
 
@@ -188,11 +188,11 @@ public class RepeatingPlatforms : MonoBehaviour
                 MovePassengers(false);
             }
 
-            if (!_spriteRenderer.isVisible && lol)
+            if (!_spriteRenderer.isVisible && exitedLevelBorder)
             {
                 // Cleared before starting the coroutine so only one delayed deactivation is queued
                 // per exit.
-                lol = false;
+                exitedLevelBorder = false;
                 StartCoroutine(SetActiveDelay());
             }
         }
