@@ -36,27 +36,27 @@ public class SpikeTile : MonoBehaviour {
         for (int i = 0; i < numberOfTiles; i++)
         {
             float offset = spacing * i;
-            SpikeTile penSymbol = Instantiate(_spikeTile) as SpikeTile;
+            SpikeTile tile = Instantiate(_spikeTile);
             // Copies must not be parents, or each would spawn its own row.
-            penSymbol.isParentTile = false;
-            penSymbol.transform.parent = transform;
+            tile.isParentTile = false;
+            tile.transform.parent = transform;
                 if (transform.localScale.y == 1)
                 {
                 }
                 else
                 {
-                    penSymbol.transform.localScale = new Vector3(transform.localScale.x, 1, 0);
+                    tile.transform.localScale = new Vector3(transform.localScale.x, 1, 0);
                 }
                 
                 // A rotated parent lays the row out vertically instead of horizontally.
                 if (transform.localRotation.z != 0)
                 {
-                    penSymbol.transform.position = new Vector2(transform.position.x, transform.position.y + offset);
-                    penSymbol.transform.rotation = Quaternion.identity;
+                    tile.transform.position = new Vector2(transform.position.x, transform.position.y + offset);
+                    tile.transform.rotation = Quaternion.identity;
                 }
                 else
                 {
-                    penSymbol.transform.position = new Vector2(transform.position.x + offset, transform.position.y);
+                    tile.transform.position = new Vector2(transform.position.x + offset, transform.position.y);
                 }
 
                 // Timer settings are copied so all copies share the parent's rhythm; an offset row
@@ -65,10 +65,10 @@ public class SpikeTile : MonoBehaviour {
                 {
                     if (offSetTimer)
                     {
-                        penSymbol.offSetTimer = true;
+                        tile.offSetTimer = true;
                     }
-                    penSymbol.OnTimer = true;
-                    penSymbol.SpikeTimmer = SpikeTimmer;
+                    tile.OnTimer = true;
+                    tile.SpikeTimmer = SpikeTimmer;
                 }
             }
         MainGameManager.instance.AddPowerUpPlatformsToList(gameObject);

@@ -37,9 +37,9 @@ public class SpikeWalls : MonoBehaviour {
         // -0.5, 0.5 and 1.5.
         for (int i = 0; i < NumberOfSpikes; i++) {
             float offset = i;
-            GameObject penSymbol = Instantiate(Spike) as GameObject;
-            penSymbol.transform.parent = transform;
-            penSymbol.transform.localPosition = new Vector3(offset - NumberOfSpikes / 2 + 0.5f, -_SpriteRenderer.size.y/1.85f, 1);
+            GameObject spike = Instantiate(Spike);
+            spike.transform.parent = transform;
+            spike.transform.localPosition = new Vector3(offset - NumberOfSpikes / 2 + 0.5f, -_SpriteRenderer.size.y/1.85f, 1);
         }
     }
 
