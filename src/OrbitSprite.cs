@@ -31,24 +31,24 @@ public class OrbitSprite : MonoBehaviour
             {
                 if (i != (SizeOfRadius - 1))
                 {
-                    float yhoweverMuch = (spriteHeight + padding) * i;
+                    float xOffset = (spriteHeight + padding) * i;
 
-                    GameObject GO_one = Instantiate(ChainLink);
-                    GO_one.transform.parent = this.gameObject.transform;
+                    GameObject piece = Instantiate(ChainLink);
+                    piece.transform.parent = this.gameObject.transform;
 
-                    GO_one.transform.position = new Vector2(this.gameObject.transform.position.x + yhoweverMuch, this.gameObject.transform.position.y);
+                    piece.transform.position = new Vector2(this.gameObject.transform.position.x + xOffset, this.gameObject.transform.position.y);
                     MainGameManager.instance.AddEnemyToList(this.gameObject);
                     this.gameObject.SetActive(false);
 
                 }
                 else
                 {
-                    float yhoweverMuch = (spriteHeight + padding * 1.2f) * i;
+                    float xOffset = (spriteHeight + padding * 1.2f) * i;
 
-                    GameObject GO_one = Instantiate(Saw);
-                    GO_one.transform.parent = this.gameObject.transform;
+                    GameObject piece = Instantiate(Saw);
+                    piece.transform.parent = this.gameObject.transform;
 
-                    GO_one.transform.position = new Vector2(this.gameObject.transform.position.x + yhoweverMuch, this.gameObject.transform.position.y);
+                    piece.transform.position = new Vector2(this.gameObject.transform.position.x + xOffset, this.gameObject.transform.position.y);
                 }
             }
         }
@@ -63,8 +63,7 @@ public class OrbitSprite : MonoBehaviour
     {
         if (!PauseManager.instance.gameIsPaused)
         {
-            float deltaTime = Time.deltaTime;
-            transform.Rotate(0f, 0f, deltaTime * speed);
+            transform.Rotate(0f, 0f, Time.deltaTime * speed);
         }
     }
 
