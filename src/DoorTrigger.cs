@@ -63,10 +63,10 @@ using UnityEngine;
 
 					}
                             //Checks 4 rays each pointing towards the major points of the box collider
-						Vector2 upDownBOrigin = new Vector2 (myCollider.bounds.center.x, myCollider.bounds.min.y);
-						RaycastHit2D upDownauteClash = Physics2D.Raycast (upDownBOrigin, Vector2.down, rayLengthZ, collisionMask);
-						Debug.DrawRay (upDownBOrigin, Vector2.down * rayLengthZ, Color.magenta);
-					if (upDownauteClash) {
+						Vector2 downBOrigin = new Vector2 (myCollider.bounds.center.x, myCollider.bounds.min.y);
+						RaycastHit2D downCheck = Physics2D.Raycast (downBOrigin, Vector2.down, rayLengthZ, collisionMask);
+						Debug.DrawRay (downBOrigin, Vector2.down * rayLengthZ, Color.magenta);
+					if (downCheck) {
 						myCam.AutomaticRoomActivation = true;
 						didHit = true;
 						StartCoroutine (HitCoolDown ());
@@ -74,10 +74,10 @@ using UnityEngine;
 					}
 						
                             //Checks 4 rays each pointing towards the major points of the box collider
-						Vector2 downUpBOrigin = new Vector2 (myCollider.bounds.center.x, myCollider.bounds.max.y);
-						RaycastHit2D downUpauteClash = Physics2D.Raycast (downUpBOrigin, Vector2.up, rayLengthZ, collisionMask);
-						Debug.DrawRay (downUpBOrigin, Vector2.up * rayLengthZ, Color.red);
-					if (downUpauteClash) {
+						Vector2 upBOrigin = new Vector2 (myCollider.bounds.center.x, myCollider.bounds.max.y);
+						RaycastHit2D upCheck = Physics2D.Raycast (upBOrigin, Vector2.up, rayLengthZ, collisionMask);
+						Debug.DrawRay (upBOrigin, Vector2.up * rayLengthZ, Color.red);
+					if (upCheck) {
 
 						myCam.AutomaticRoomActivation = true;
 						didHit = true;
