@@ -64,7 +64,7 @@ public class AttackTrigger : MonoBehaviour {
 
 		 } else if (col.gameObject.tag == "PowerUp") {
 			
-			HitSpecialFX((Vector2)col.transform.position);
+			HitSpecialFX(col.transform.position);
 			
 			col.SendMessageUpwards("Activate");
 	 	}
@@ -72,14 +72,14 @@ public class AttackTrigger : MonoBehaviour {
 	
 	 }
 	 
-	 void HitSpecialFX(Vector2 col)
+	 void HitSpecialFX(Vector2 position)
 	 {
 	 
-		 HitEffectParticle.transform.position = new Vector2 (col.x, col.y);
+		 HitEffectParticle.transform.position = new Vector2 (position.x, position.y);
 		 HitEffectParticle.Play();
 		
 		 HitEffectSprite.SetActive(true);
-		 HitEffectSprite.transform.position = new Vector2 (col.x, col.y);
+		 HitEffectSprite.transform.position = new Vector2 (position.x, position.y);
 
 		 // Each hit starts its own 0.18 second timer, so an earlier timer can hide the effects of
 		 // a later hit.
