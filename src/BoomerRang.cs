@@ -133,9 +133,8 @@ using UnityEngine;
                         }
 
                  /*Used to calculate the rotation of the in-game character instead of physical to prevent the box-colliders from moving*/
-                    float deltaTime = Time.deltaTime;
                    velocity.x = transform.localScale.x * speed;
-                    transform.Translate(velocity * deltaTime);
+                    transform.Translate(velocity * Time.deltaTime);
                 }
         //Checks for the screen bounds and will log when the Boomerang is off-screen to then restart the distance. 
         if (!_spriteRenderer.isVisible)

@@ -115,8 +115,6 @@ public class LavaPlatform : MonoBehaviour
         if (activated)
         {
 
-            float deltaTime = Time.deltaTime;
-
             UpdateRaycastOrigins();
 
             // Rebuilt from zero each frame so only OnPlatform picks the direction. With moveSpeed

@@ -1333,7 +1333,6 @@ public class Player : MonoBehaviour
 			} else {
 
 				isJumping = false;
-				deltaTime = Time.deltaTime;
 
 
 				if (!goingDown) {
