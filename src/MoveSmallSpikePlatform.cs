@@ -80,14 +80,12 @@ public class MoveSmallSpikePlatform : RaycastController
             Vector3 velocity = Vector3.zero;
             if (direction == false)
             {
-                Vector3 tester = new Vector3(-1, 1, 0);
                 // The sign of localScale.x sets both the facing and the travel direction below.
-                this.transform.localScale = tester;
+                this.transform.localScale = new Vector3(-1, 1, 0);
             }
             else
             {
-                Vector3 tester = new Vector3(1, 1, 0);
-                this.transform.localScale = tester;
+                this.transform.localScale = new Vector3(1, 1, 0);
             }
 
           // Speed is 10 units per second. A scale of -1 gives positive x (rightward) and 1 gives

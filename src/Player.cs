@@ -287,9 +287,7 @@ public class Player : MonoBehaviour
 			// Sprites are keyed by list index as a string, so ChangeSubWeapon's "0" to "3" lookups
 			// need at least four entries in subWeaponList; a duplicate index cannot occur, but
 			// running Start twice would throw on Add.
-			string newString = i.ToString ();
-
-			subWeaponDic.Add (newString,sprite.sprite);
+			subWeaponDic.Add (i.ToString (),sprite.sprite);
 		}
 
 
