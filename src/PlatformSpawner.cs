@@ -35,7 +35,7 @@ public class PlatformSpawner : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            RepeatingPlatforms go = Instantiate(objectToSpawn) as RepeatingPlatforms;
+            RepeatingPlatforms go = Instantiate(objectToSpawn);
             go.transform.position = new Vector3(1, 1, 0);
 
             if (moveDirection == MoveDirection.Left)
