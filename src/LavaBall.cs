@@ -54,17 +54,17 @@ public class LavaBall : MonoBehaviour {
 
         if (PauseManager.instance.gameIsPaused == false) {
 
-            float newTime = Time.deltaTime;
+            float deltaTime = Time.deltaTime;
 
 
 
             if (isActive) {
 
-                transform.Rotate(0, 0, transform.localScale.x * RotateSpeed * newTime);
+                transform.Rotate(0, 0, transform.localScale.x * RotateSpeed * deltaTime);
 
-               velocity.y += gravity * newTime;
+               velocity.y += gravity * deltaTime;
                velocity.x = transform.localScale.x * walkingSpeed;
-               transform.Translate(velocity * newTime, Space.World);
+               transform.Translate(velocity * deltaTime, Space.World);
 
                 // A new coroutine starts on every frame the ball is hidden; any return to the
                 // screen cancels all of them.
