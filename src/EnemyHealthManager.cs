@@ -5,7 +5,6 @@ using Random = UnityEngine.Random;
 
 public class EnemyHealthManager : MonoBehaviour
 {
-  [Range(0f, 10000f)] private float DamageAmount = 10f;
   public float enemyHealth = 15f;
   public bool IsBoss;
 
